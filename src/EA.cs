@@ -1,0 +1,6 @@
+using UnityEngine;
+
+//access to easy access function
+public class EA : EasyAccessG1 {
+	
+}

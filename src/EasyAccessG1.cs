@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class EasyAccessG1 : EasyAccessBase {
+
+    //test function
+    public static string G1_HelloWorld()
+    {
+        return "Hello World";
+    }
+
+    //return tag from Properties component
+    public static string G1_GetTag(GameObject targer)
+    {
+        return targer.GetComponent<Properties>().tagObj;
+    }
+
+}
