@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// keyboard is true on every platform but iPhone and Android, where the game is played by touch.
+/// </summary>
+public class AssignControl : MonoBehaviour {
+	public static bool keyboard = Application.platform != RuntimePlatform.IPhonePlayer && Application.platform != RuntimePlatform.Android;
+}
