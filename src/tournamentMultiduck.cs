@@ -103,9 +103,9 @@ public class tournamentMultiduck: MonoBehaviour {
                 Debug.Log ("RUN LV:" +AccessData.getAttVal(AccessData.ExptoLevel (onlineselectfriendCtrl.matchData [0]), AccessData.typeEXP.expRun));
                 tournamentducksetting.currentmapdata [tournamentlist.currentindex-1].duck [1].run = AccessData.getAttVal (AccessData.ExptoLevel(onlineselectfriendCtrl.matchData[0]),AccessData.typeEXP.expRun);
 				tournamentducksetting.currentmapdata [tournamentlist.currentindex-1].duck [1].jump = AccessData.getAttVal (AccessData.ExptoLevel(onlineselectfriendCtrl.matchData[1]),AccessData.typeEXP.expJump);
-				tournamentducksetting.currentmapdata [tournamentlist.currentindex-1].duck [1].fly = AccessData.getAttVal (AccessData.ExptoLevel(onlineselectfriendCtrl.matchData[2]),AccessData.typeEXP.expFly);
-				tournamentducksetting.currentmapdata [tournamentlist.currentindex-1].duck [1].climb = AccessData.getAttVal (AccessData.ExptoLevel(onlineselectfriendCtrl.matchData[3]),AccessData.typeEXP.expClimb);
-				tournamentducksetting.currentmapdata [tournamentlist.currentindex-1].duck [1].swim = AccessData.getAttVal (AccessData.ExptoLevel(onlineselectfriendCtrl.matchData[4]),AccessData.typeEXP.expSwim);
+				tournamentducksetting.currentmapdata [tournamentlist.currentindex-1].duck [1].fly = AccessData.getAttVal (AccessData.ExptoLevel(onlineselectfriendCtrl.matchData[3]),AccessData.typeEXP.expFly);
+				tournamentducksetting.currentmapdata [tournamentlist.currentindex-1].duck [1].climb = AccessData.getAttVal (AccessData.ExptoLevel(onlineselectfriendCtrl.matchData[4]),AccessData.typeEXP.expClimb);
+				tournamentducksetting.currentmapdata [tournamentlist.currentindex-1].duck [1].swim = AccessData.getAttVal (AccessData.ExptoLevel(onlineselectfriendCtrl.matchData[2]),AccessData.typeEXP.expSwim);
 				tournamentducksetting.currentmapdata [tournamentlist.currentindex-1].duck [1].intel = AccessData.getAttVal (AccessData.ExptoLevel(onlineselectfriendCtrl.matchData[5]),AccessData.typeEXP.expInt);
 				tournamentducksetting.currentmapdata [tournamentlist.currentindex-1].duck [1].en = AccessData.getMaxEn2(AccessData.ExptoLevel(onlineselectfriendCtrl.matchData[6]));
 
