@@ -33,6 +33,7 @@ namespace UnityEngine
     public class Texture2D : Texture
     {
         public Texture2D(int width, int height) { this.width = width; this.height = height; }
+        public static Texture2D whiteTexture { get { return new Texture2D(4, 4) { name = "white" }; } }
         public bool LoadImage(byte[] data) { return data != null && data.Length > 0; }
     }
 

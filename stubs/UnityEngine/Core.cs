@@ -148,6 +148,8 @@ namespace UnityEngine
 
     public static class GUI
     {
+        public static Color color = Color.white;
+        public static void DrawTexture(Rect r, Texture t) { }
         public static void Label(Rect r, string text) { Host.gui.Add(text); }
         /// <summary>Draws the button (its text goes on the screen list); true when the host clicked it this frame.</summary>
         public static bool Button(Rect r, string text) { Host.gui.Add("[" + text + "]"); return Host.clickedGui.Contains(text); }
