@@ -36,10 +36,16 @@ namespace Example
 
         public static IEnumerable<string> Scenes() { return Marked<SceneAttribute>(a => a.name).Select(p => p.Key).OrderBy(n => n); }
 
-        /// <summary>A new world with every scene builder registered, then the named scene loaded.</summary>
+        /// <summary>The host names the game calls, all served by the one web server stand-in on this machine.</summary>
+        public static readonly string[] WebHosts = { "api.duckgame.example", "nist.time.gov", "google.com" };
+
+        /// <summary>A new world with every scene builder registered and the web hosts mapped to the
+        /// server stand-in, then the named scene loaded.</summary>
         public static void Start(string scene)
         {
             Host.Reset();
+            int port = GameWebServer.Start();
+            foreach (string h in WebHosts) Host.MapHost(h, "127.0.0.1:" + port);
             foreach (var p in Marked<SceneAttribute>(a => a.name))
             {
                 MethodInfo m = p.Value;

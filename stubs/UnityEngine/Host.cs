@@ -49,6 +49,7 @@ namespace UnityEngine
 
         /// <summary>Maps a host name that the game calls to an address of this machine ("127.0.0.1:port").</summary>
         public static void MapHost(string host, string address) { hostMap[host] = address; }
+        public static void UnmapHost(string host) { hostMap.Remove(host); }
         internal static string MappedHost(string host) { string a; return hostMap.TryGetValue(host, out a) ? a : null; }
 
         /// <summary>Loads a scene now, as the end of a frame does: root objects without DontDestroyOnLoad go.</summary>
