@@ -168,11 +168,11 @@ public class minigame_endscene : MonoBehaviour {
 		
 		OldLevel = AccessData.ExptoLevel(AccessData.oldExp);
 		CurrentLevel = AccessData.ExptoLevel(AccessData.currentExp);
-		if(PlayerPrefs.HasKey("EndSinglePlayerMode") &&  PlayerPrefs.GetString("EndSinglePlayerMode")=="true"){
+		if(PlayerPrefs.HasKey("EndSinglePlayerMode") &&  PlayerPrefs.GetString("EndSinglePlayerMode")=="yes"){
 			selecttrain.expadd = true;
 		}
 		// The level-cap notice appears unless experience was added, or EndSinglePlayerMode is
-		// "true".
+		// "yes".
 		if(selecttrain.expadd == false){
 			GameObject reachingLvCap = GameObject.Find("Reaching Level Cap"); 
 			reachingLvCap.GetComponent<RectTransform>().anchoredPosition = new Vector2(0,0);
