@@ -5,7 +5,7 @@ using System.Collections.Generic;
 /// Draws a duck from its parts. The part objects sit under "DuckAll/body" (the body's own
 /// renderer): hair, eyeFront, eyeBack, textureBody, hat and costume. A part number n shows the
 /// sprite Resources "duck_animator/<part>/<part><n>" (part = hair, eye, texture, hat, costume)
-/// when it is there; hat and costume number 0 means none, and that object is deactivated.
+/// when it is there; hat and costume number 0 means none, and that part's renderer is off.
 /// Colours are html hex strings ("#RRGGBB" or "RRGGBB"); an empty or unreadable one is white.
 /// </summary>
 public class DuckSpriteManagement : MonoBehaviour {
@@ -140,13 +140,18 @@ public class DuckSpriteManagement : MonoBehaviour {
 		setPart("textureBody", "texture", textureId, texturecolor ?? string.Empty);
 		setPart("hat", "hat", hatId, null);
 		setPart("costume", "costume", costumeId, null);
-		Transform hat = part("hat");
-		if(hat != null){
-			hat.gameObject.SetActive(hatId != 0);
-		}
-		Transform costume = part("costume");
-		if(costume != null){
-			costume.gameObject.SetActive(costumeId != 0);
+		showPart("hat", hatId != 0);
+		showPart("costume", costumeId != 0);
+	}
+
+	/// <summary>
+	/// Shows or hides the part's renderer. The object stays active: DuckSpriteAnimationControl finds
+	/// the costume by name on Start and shows or hides it with SetActive.
+	/// </summary>
+	void showPart(string name, bool shown){
+		Transform obj = part(name);
+		if(obj != null && obj.GetComponent<SpriteRenderer>() != null){
+			obj.GetComponent<SpriteRenderer>().enabled = shown;
 		}
 	}
 
