@@ -122,7 +122,7 @@ namespace UnityEngine
         static IEnumerable<T> Live<T>() where T : Component
         {
             foreach (GameObject go in objects.ToArray())
-                if (go.activeInHierarchy) foreach (Component c in go.components.ToArray()) if (c is T && !c.destroyed) yield return (T)c;
+                if (go.activeInHierarchy && !go.isAsset) foreach (Component c in go.components.ToArray()) if (c is T && !c.destroyed) yield return (T)c;
         }
         static void ForEachLive(string message)
         {
@@ -130,7 +130,7 @@ namespace UnityEngine
                 if (b.started && b.isEnabled && !b.destroyed && b.gameObject.activeInHierarchy) Call(b, message);
         }
 
-        internal static IEnumerable<GameObject> SceneObjects() { return objects.Where(g => !g.destroyed).ToArray(); }
+        internal static IEnumerable<GameObject> SceneObjects() { return objects.Where(g => !g.destroyed && !g.isAsset).ToArray(); }
 
         internal static void Add(GameObject go) { objects.Add(go); }
         internal static void Added(Component c)

@@ -34,7 +34,7 @@ namespace UnityEngine
                 Vector3 ps = p == null ? Vector3.one : p.lossyScale;
                 localScale = new Vector3(scale.x / ps.x, scale.y / ps.y, scale.z / ps.z);
             }
-            if (p != null && p.gameObject.isAsset) gameObject.isAsset = true;
+            if (p != null && p.gameObject.isAsset) foreach (Transform t in Walk()) t.gameObject.isAsset = true;
         }
 
         public Vector3 lossyScale { get { return parentT == null ? localScale : Vector3.Scale(parentT.lossyScale, localScale); } }
