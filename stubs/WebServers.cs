@@ -1,6 +1,7 @@
 // Stand-in for the web servers the game reaches: its API at api.duckgame.example
 // (/api/duck_life_space/user_update.php, duck_update.php, user_login.php), the time page
-// nist.time.gov/actualtime.cgi, and the reachability page google.com/. One small HTTP server on
+// nist.time.gov/actualtime.cgi, the reachability page google.com/, and profile pictures at
+// /<id>/picture (the host maps the picture host, e.g. graph.facebook.com, here). One small HTTP server on
 // 127.0.0.1 at a free port serves them all; the host maps those host names to it through WWW's setting.
 using System;
 using System.Collections.Generic;
@@ -127,6 +128,12 @@ public static class GameWebServer
             type = "text/xml";
             long micro = (DateTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).Ticks / 10;
             body = "<timestamp time=\"" + micro + "\" delay=\"0\"/>";
+            return 200;
+        }
+        if (path.EndsWith("/picture"))
+        {
+            type = "image/png";
+            body = "picture";
             return 200;
         }
         const string api = "/api/duck_life_space/";

@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine: JsonUtility. Writes and reads the public (or [SerializeField]) fields of
 // [Serializable] classes; like Unity it writes a null string as "" and a null [Serializable] object
-// (inside arrays too) as one with default values, and a null array or list as [].
+// (inside arrays too) as one with default values, and a null array or list as []; reading, an empty
+// string gives null and malformed JSON throws ArgumentException.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -25,8 +26,13 @@ namespace UnityEngine
         public static T FromJson<T>(string json) { return (T)FromJson(json, typeof(T)); }
         public static object FromJson(string json, Type type)
         {
-            using (JsonDocument doc = JsonDocument.Parse(json))
-                return Read(doc.RootElement, type);
+            if (string.IsNullOrEmpty(json)) return null;
+            try
+            {
+                using (JsonDocument doc = JsonDocument.Parse(json))
+                    return Read(doc.RootElement, type);
+            }
+            catch (JsonException e) { throw new ArgumentException("JSON parse error: " + e.Message); }
         }
 
         static IEnumerable<FieldInfo> Fields(Type t)
