@@ -121,7 +121,7 @@ public class raceres: MonoBehaviour {
                     {
                         // Any other item is read as a coin amount. The first win pays that amount
                         // and sets the QuestC flag, and later wins pay a fixed 60. A non-numeric
-                        // item throws before the flag is set and is skipped.
+                        // item (also a key or ticket already granted) throws and is skipped.
                         try
                         {
                             if (!PlayerPrefs.HasKey(town + "QuestC" + index))
@@ -134,6 +134,7 @@ public class raceres: MonoBehaviour {
                             }
                             else
                             {
+                                int.Parse(itemlist.items[i]);
                                 GameObject.Find("Im Coin").transform.Find("Text").gameObject.GetComponent<Text>().text = "60";
                                 CoinSystem.coinInPocket += 60;
                                 CoinSystem.deposit2();

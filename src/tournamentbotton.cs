@@ -16,7 +16,7 @@ public class tournamentbotton: MonoBehaviour {
     public static System.Collections.ArrayList namelist;
     public void backtown()
     {
-        Application.LoadLevel(backto);
+        Application.LoadLevel(raceres.town);
     }
 	public void teamname(){
 		Application.LoadLevel ("tournamentname");
@@ -52,6 +52,7 @@ public class tournamentbotton: MonoBehaviour {
 		// Whatever is in the field when starting becomes the team name, typed or random.
 		currentteam = inputobj.text;
 		namelist.RemoveAt (remove);
+		DuckManagement.selectSaveIndex = "99";
 		tournamentlist.nextrace ();
 	}
 	// Use this for initialization
