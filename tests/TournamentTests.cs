@@ -167,6 +167,11 @@ public class TournamentTests
         Result(6);
         Assert.Equal("-", Text("Text Position"));
         Assert.Equal("true", PlayerPrefs.GetString("tutolose"));
+        tournamentlist.readrunlist = T.Runs(2);
+        Object.FindObjectOfType<raceres>().conclick();
+        Host.Frame();
+        Assert.Equal("area_2_run_2", Application.loadedLevelName);
+        Assert.Equal(2, tournamentlist.currentindex);
         raceres.boss = true;
         Result(2);
         Assert.Equal("town5", raceres.town);
@@ -174,6 +179,11 @@ public class TournamentTests
         Result(1);
         Assert.Equal("cutScene_area502_1", raceres.town);
         Assert.False(raceres.boss);
+        tournamentlist.currentindex = 3;
+        Object.FindObjectOfType<raceres>().conclick();
+        Host.Frame();
+        Assert.Equal("tournamentresult", Application.loadedLevelName);
+        Assert.Equal(0, tournamentlist.currentindex);
     }
 
     static void TeamResult(params int[] ranks)

@@ -338,11 +338,15 @@ namespace Example
             SaveDucks();
             Town("town" + scene[5], new[] { scene }, 2, 12, "key1", "ticket2", "120");
             DuckManagement.selectSaveIndex = "1";
+            // Area 5 holds the boss race; nothing in these files sets the flag (a cut-scene before it would).
+            raceres.boss = scene[5] == '5';
             Host.LoadScene(tournamentlist.getnextrace());
             Host.Frame();
             foreach (PlayerClass r in Racers()) Say(r.name + ": " + r.picture.name + " " + Look(r.picture));
             RunRace(true, true);
-            Say("place " + tournamentducksetting.teamrank[0]);
+            Say("place " + tournamentducksetting.teamrank[0] + ", next town load " + raceres.town);
+            UnityEngine.Object.FindObjectOfType<raceres>().conclick();
+            Host.Frame();
         }
 
         [Play("raceresult")]
@@ -360,7 +364,8 @@ namespace Example
             UnityEngine.Object.FindObjectOfType<raceres>().conclick();
             Host.Frame();
             Say("continue: " + Application.loadedLevelName + ", index " + tournamentlist.currentindex);
-            RunRace(false);
+            RunRace(true);
+            Say("second win (boost): coins won " + GameObject.Find("Im Coin/Text").GetComponent<Text>().text + ", saved coins " + PlayerPrefs.GetFloat("coin"));
         }
 
         [Play("tournamentresult")]
