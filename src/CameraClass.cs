@@ -1,12 +1,13 @@
 using UnityEngine;
 
 /// <summary>
-/// The camera follows m_look: each frame it takes m_look's x and y and keeps its own z.
+/// The camera follows m_look: each frame, after every Update has run, it takes m_look's x and y and
+/// keeps its own z.
 /// </summary>
 public class CameraClass : MonoBehaviour {
 	public GameObject m_look;
 
-	void Update () {
+	void LateUpdate () {
 		if(m_look == null){
 			return;
 		}

@@ -57,13 +57,15 @@ namespace UnityEngine
         public int sortingOrder;
         public string sortingLayerName = "Default";
         protected virtual Vector3 LocalSize { get { return Vector3.zero; } }
-        /// <summary>The sprite's (or mesh's) size times the scale, at the object's position.</summary>
+        /// <summary>The box around the sprite (or mesh) sized by the scale and turned by the z rotation, at the object's position.</summary>
         public Bounds bounds
         {
             get
             {
                 Vector3 s = Vector3.Scale(LocalSize, transform.lossyScale);
-                return new Bounds(transform.position, new Vector3(Math.Abs(s.x), Math.Abs(s.y), Math.Abs(s.z)));
+                double r = transform.eulerAngles.z * Math.PI / 180;
+                float c = Math.Abs((float)Math.Cos(r)), n = Math.Abs((float)Math.Sin(r)), x = Math.Abs(s.x), y = Math.Abs(s.y);
+                return new Bounds(transform.position, new Vector3(x * c + y * n, x * n + y * c, Math.Abs(s.z)));
             }
         }
     }
