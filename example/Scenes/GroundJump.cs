@@ -1,5 +1,5 @@
-// Rope jump (jn2cam): landing on a platform group brings a rope, the duck hangs on it as it swings and
-// rises, and Space lets go so the duck flies on to the next group.
+// Rope jump (jn2cam): a landing brings a rope, the duck hangs on it as it swings and rises, and Space
+// lets go so the duck flies on to the next platform group.
 using System.Linq;
 using UnityEngine;
 using static Example.GroundKit;
@@ -17,20 +17,20 @@ namespace Example
             cam.gameObject.AddComponent<CameraClass>();
             jn2cam j = cam.gameObject.AddComponent<jn2cam>();
             Build.Sprite("Jump2_wind", 1, 1, Build.Obj("Jump2_windbox", cam.gameObject, 0, 5));
-            GameObject player = Build.Obj("player", null, -4, 1);
-            player.AddComponent<Rigidbody2D>();
-            player.AddComponent<CircleCollider2D>();
-            Duck("DuckMaster", player);
-            Tile("Jump2_start", Build.Obj("start", null, -4), -4);
-            GameObject pat = Tile("masterpat", null, -60);
-            GameObject coin = Build.Sprite("coin", 0.4f, 0.4f, pat, 0, 1);
-            coin.AddComponent<CircleCollider2D>().isTrigger = true;
-            coin.AddComponent<CoinReuse>();
+            j.player = Build.Obj("player", null, -4, 1);
+            j.player.AddComponent<Rigidbody2D>();
+            j.player.AddComponent<CircleCollider2D>();
+            Duck("DuckMaster", j.player);
+            Tile("Jump2_start", Build.Obj("start"), -4);
+            Coin(Build.Sprite("coin", 0.4f, 0.4f, Tile("masterpat", null, -60), 0, 1));
             Build.Sprite("master pillar", 0.3f, 3, null, -60, 2);
             for (int i = 0; i < 4; i++) Build.Sprite("bgloop" + i, 15, 14, null, 0, 2);
             Build.Obj("br");
-            j.player = player;
-            j.mrope = Rope();
+            j.mrope = Host.Prefab("rope", typeof(RopeSwing));
+            GameObject chain = Part("chain", j.mrope);
+            for (int i = 0; i < 4; i++) Part("seg" + i, chain, 0.2f, 1.5f).AddComponent<BoxCollider2D>().isTrigger = true;
+            foreach (Transform s in chain.transform) s.gameObject.AddComponent<Rigidbody2D>();
+            j.mrope.GetComponent<RopeSwing>().Swing(0);
             j.L = new Sprite("L", 1.2f, 1);
             j.R = new Sprite("R", 1.2f, 1);
             j.wind = Host.Prefab("wind", typeof(SpriteRenderer));
@@ -52,50 +52,32 @@ namespace Example
             return t;
         }
 
-        /// <summary>The rope prefab: root / chain / four segments the duck can grab.</summary>
-        static GameObject Rope()
-        {
-            GameObject rope = Host.Prefab("rope", typeof(RopeSwing));
-            GameObject chain = Part("chain", rope);
-            for (int i = 0; i < 4; i++)
-            {
-                GameObject s = Part("seg" + i, chain, 0.2f, 1.5f);
-                s.AddComponent<Rigidbody2D>();
-                s.AddComponent<BoxCollider2D>().isTrigger = true;
-            }
-            rope.GetComponent<RopeSwing>().Swing(0);
-            return rope;
-        }
-
         /// <summary>Stands for the rope's hinged chain swinging under gravity (the physics stand-in has neither):
         /// it starts 40° back, where its end touches the duck that brought it.</summary>
         public class RopeSwing : MonoBehaviour
         {
             float t;
-            void Update() { t += Time.deltaTime; Swing(t); }
+            void Update() { Swing(t += Time.deltaTime); }
             public void Swing(float time)
             {
-                const float w = 1.28f, amp = 0.7f;
-                float a = -amp * Mathf.Cos(w * time), da = amp * w * Mathf.Sin(w * time);
-                Transform chain = transform.GetChild(0);
-                for (int i = 0; i < chain.childCount; i++)
+                float a = -0.7f * Mathf.Cos(1.28f * time), da = 0.9f * Mathf.Sin(1.28f * time);
+                for (int i = 0; i < 4; i++)
                 {
                     float l = 1.5f * (i + 1);
-                    Transform s = chain.GetChild(i);
+                    Transform s = transform.GetChild(0).GetChild(i);
                     s.localPosition = new Vector3(l * Mathf.Sin(a), -l * Mathf.Cos(a), 0);
-                    s.GetComponent<Rigidbody2D>().velocity = new Vector2(l * da * Mathf.Cos(a), l * da * Mathf.Sin(a));
+                    Body(s.gameObject).velocity = new Vector2(l * da * Mathf.Cos(a), l * da * Mathf.Sin(a));
                 }
             }
         }
 
         static GameObject[] Tiles()
         {
-            return Object.FindSceneObjectsOfType(typeof(BoxCollider2D)).Cast<BoxCollider2D>().Select(b => b.gameObject)
-                .Where(g => g.GetComponent<SpriteRenderer>() != null && g.name != "masterpat" && !g.name.StartsWith("seg")).ToArray();
+            return Object.FindSceneObjectsOfType(typeof(BoxCollider2D)).Select(b => ((Component)b).gameObject)
+                .Where(g => g.name == "masterpat(Clone)" || g.name == "Jump2_start").ToArray();
         }
 
-        /// <summary>Falls under gravity (and the wind jn2player adds) until it lands on a tile that still has its
-        /// collider or the scene ends; says whether it landed.</summary>
+        /// <summary>Falls until it lands on a tile, taking its coin (says true), or the scene ends.</summary>
         public static bool Fly(GameObject player)
         {
             for (int i = 0; i < 600 && Application.loadedLevelName == "jump2"; i++)
@@ -103,38 +85,37 @@ namespace Example
                 float y0 = player.transform.position.y;
                 Fall(player);
                 Host.Frame();
-                if (Application.loadedLevelName != "jump2") break;
-                if (Body(player).velocity.y > 0 || player.GetComponent<CircleCollider2D>().isTrigger) continue;
+                if (Application.loadedLevelName != "jump2" || Body(player).velocity.y > 0 || player.GetComponent<CircleCollider2D>().isTrigger) continue;
                 foreach (GameObject t in Tiles())
-                    if (Mathf.Abs(t.transform.position.x - player.transform.position.x) < 0.6f && y0 - 0.5f >= t.transform.position.y + 0.5f - 0.01f
-                        && player.transform.position.y - 0.5f <= t.transform.position.y + 0.5f)
-                    {
-                        Land(player, t, t.transform.position.y + 0.5f);
-                        Transform coin = t.transform.Find("coin");
-                        if (coin != null) Host.Trigger(coin.gameObject, player);
-                        return true;
-                    }
+                {
+                    float top = t.transform.position.y + 0.5f;
+                    if (Mathf.Abs(t.transform.position.x - player.transform.position.x) > 0.6f || y0 < top + 0.49f || player.transform.position.y > top + 0.5f) continue;
+                    Land(player, t, top);
+                    Host.Trigger(t.transform.Find("coin")?.gameObject, player);
+                    return true;
+                }
             }
             return false;
         }
 
-        /// <summary>Where the duck would come down (on a platform's height) if it let go now.</summary>
         static float Landing(GameObject seg)
         {
-            Vector2 v = new Vector2(Body(seg).velocity.x, 2);
-            float ax = jn2cam.windspeed.x * 4, x = seg.transform.position.x, y = seg.transform.position.y;
-            for (int i = 0; i < 600 && (y > 1 || v.y > 0); i++) { v.y -= 9.81f / 60; v.x += ax / 60; x += v.x / 60; y += v.y / 60; }
-            return x;
+            Vector2 v = new Vector2(Body(seg).velocity.x, 2), p = seg.transform.position;
+            for (int i = 0; i < 600 && (p.y > 1 || v.y > 0); i++)
+            {
+                v += new Vector2(jn2cam.windspeed.x * 4, -9.81f) / 60;
+                p += v / 60;
+            }
+            return p.x;
         }
 
-        /// <summary>Grabs the rope that the landing brought, and lets go when the duck would come down 3 onto the next
-        /// group, or where the swing reaches furthest past its edge (early: a third of a second after the grab).</summary>
+        /// <summary>Grabs the rope the landing brought; lets go when the duck would land 3 onto the next group or
+        /// as far past its edge as the swing takes it (early: a third of a second after the grab).</summary>
         public static bool Swing(GameObject player, bool early = false)
         {
             Host.Frame();
-            GameObject seg = GameObject.Find("rope(Clone)/chain/seg3");
+            GameObject seg = GameObject.Find("rope(Clone)/chain/seg3"), rope = seg.transform.parent.parent.gameObject;
             Host.Trigger(player, seg);
-            GameObject rope = seg.transform.parent.parent.gameObject;
             float y = rope.transform.position.y, next = Tiles().Where(t => t.transform.parent != Camera.main.GetComponent<jn2cam>().lastpat.transform)
                 .Select(t => t.transform.position.x).Where(x => x > player.transform.position.x).Min();
             if (early) Host.Frames(20);
@@ -144,11 +125,8 @@ namespace Example
                 was = now;
                 now = Landing(seg);
             }
-            Say("hangs: rope rose " + (rope.transform.position.y - y).ToString("0.00") + ", swings at " + Body(seg).velocity.x.ToString("0.00") +
-                ", lets go for x " + Landing(seg).ToString("0.0") + " (next group from " + next.ToString("0.0") + ")");
-            Host.Press(KeyCode.Space);
-            Host.Frame();
-            Host.Release(KeyCode.Space);
+            Say("hangs: rope rose " + F(rope.transform.position.y - y) + ", lets go at " + F(Body(seg).velocity.x) + " for x " + F(Landing(seg)) + " (next from " + F(next) + ")");
+            Key(KeyCode.Space);
             return Fly(player);
         }
 
@@ -158,15 +136,14 @@ namespace Example
             Host.Frame();
             GameObject player = GameObject.Find("player");
             Land(player, GameObject.Find("Jump2_start"), 0.5f);
-            Host.Press(KeyCode.Space); Host.Frame(); Host.Release(KeyCode.Space);
-            Say("Space on the start block (a mistake): duck at " + player.transform.position + ", rope " + (GameObject.Find("rope(Clone)") != null));
-            for (int k = 1; k <= 7; k++)
+            Key(KeyCode.Space);
+            Say("Space on the start block (a mistake): duck at " + player.transform.position + ", hanging " + (player.GetComponent<jn2cam.jn2player>().hangwith != null));
+            for (int k = 1; k <= 7 && Swing(player, k == 7); k++)
             {
-                if (!Swing(player, k == 7)) break;
-                Host.Frame();
-                Say("landed at x " + player.transform.position.x.ToString("0.0") + ": camera x " + Camera.main.transform.position.x.ToString("0.0") +
-                    ", score " + MinigameInformationUI.score.ToString("0") + ", coins " + CoinSystem.coinInPocket + ", wind " + jn2cam.windspeed.x.ToString("0.00") +
-                    ", indicator " + GameObject.Find("Jump2_wind").transform.localScale.x + ", groups " + string.Join(",", Object.FindSceneObjectsOfType(typeof(jn2cam.jnremoveobj)).Select(g => ((Component)g).transform.position.x.ToString("0"))));
+                Host.Frames(2);
+                Say("landed at x " + F(player.transform.position.x) + ": camera x " + F(Camera.main.transform.position.x) + ", score " + F(MinigameInformationUI.score) +
+                    ", wind " + F(jn2cam.windspeed.x) + " (indicator " + GameObject.Find("Jump2_wind").transform.localScale.x + "), groups " +
+                    Object.FindSceneObjectsOfType(typeof(jn2cam.jnremoveobj)).Length);
             }
             SayEnd();
         }

@@ -1,5 +1,5 @@
-// Shared parts of the ground and water minigame scenes: the duck picture, the HUD, and the physics the
-// engine stand-in leaves to the host (gravity, and the body coming to rest where it lands).
+// Shared parts of the ground and water minigame scenes: the duck picture, the HUD, coins, and the physics
+// the engine stand-in leaves to the host (gravity, and a body coming to rest where it lands).
 using System;
 using UnityEngine;
 
@@ -22,14 +22,19 @@ namespace Example
         }
 
         /// <summary>The minigame HUD; the duck is the one chosen on the select screen (slot 0 when none was).</summary>
-        public static GameObject Hud()
+        public static void Hud()
         {
             if (AccessData.currentsave == null) AccessData.currentsave = "0";
             GameObject canvas = Build.Ui("HUD");
             MinigameInformationUI ui = canvas.AddComponent<MinigameInformationUI>();
             ui.scoreText = Build.Text("score", canvas);
             ui.coinText = Build.Text("coin", canvas);
-            return canvas;
+        }
+
+        public static void Coin(GameObject go)
+        {
+            go.AddComponent<CircleCollider2D>().isTrigger = true;
+            go.AddComponent<CoinReuse>();
         }
 
         /// <summary>A part of a prefab (outside the scene) under parent, with a blank sprite when w > 0.</summary>
@@ -45,11 +50,7 @@ namespace Example
         public static Rigidbody2D Body(GameObject go) { return go.GetComponent<Rigidbody2D>(); }
 
         /// <summary>One frame of gravity on a falling body.</summary>
-        public static void Fall(GameObject go)
-        {
-            Rigidbody2D rb = Body(go);
-            rb.velocity = rb.velocity + new Vector2(0, -9.81f) * rb.gravityScale * Time.deltaTime;
-        }
+        public static void Fall(GameObject go) { Body(go).velocity += new Vector2(0, -9.81f * Body(go).gravityScale * Time.deltaTime); }
 
         /// <summary>The body comes to rest on the surface at top (its radius 0.5 above) and both get the contact.</summary>
         public static void Land(GameObject body, GameObject ground, float top)
@@ -60,21 +61,16 @@ namespace Example
             Host.Collide(body, ground);
         }
 
-        /// <summary>Plays frames until the scene changes or n frames have passed; says whether it changed.</summary>
-        public static bool FramesUntilLoad(int n)
-        {
-            string scene = Application.loadedLevelName;
-            for (int i = 0; i < n && Application.loadedLevelName == scene; i++) Host.Frame();
-            return Application.loadedLevelName != scene;
-        }
+        /// <summary>A key pressed for one frame.</summary>
+        public static void Key(KeyCode k) { Host.Press(k); Host.Frame(); Host.Release(k); }
 
         public static void Say(string what) { Console.WriteLine("t=" + Time.time.ToString("0.00") + " " + what); }
+        public static string F(float v) { return v.ToString("0.##"); }
 
         public static void SayEnd()
         {
-            Say("scene now " + Application.loadedLevelName + "; " + AccessData.typeToString(AccessData.lastAddExp) + " exp " +
-                AccessData.oldExp.ToString("0.#") + " -> " + AccessData.currentExp.ToString("0.#") + ", saved " +
-                AccessData.getExp(AccessData.lastAddExp).ToString("0.#"));
+            AccessData.typeEXP t = AccessData.lastAddExp;
+            Say("scene now " + Application.loadedLevelName + "; " + AccessData.typeToString(t) + " exp " + F(AccessData.oldExp) + " -> " + F(AccessData.getExp(t)));
         }
     }
 }

@@ -1,5 +1,5 @@
-// Crushing ceiling (newrun5): the duck hops block to block with Right/Left while the ceiling rises,
-// opens and closes its gaps, hovers shaking and crushes down; under a closed piece the duck is crushed.
+// Crushing ceiling (newrun5): the duck hops block to block with Right/Left while the ceiling rises, opens
+// and closes its gaps, hovers shaking and crushes down; under a closed piece the duck is crushed.
 using System.Linq;
 using UnityEngine;
 using static Example.GroundKit;
@@ -15,40 +15,40 @@ namespace Example
             Camera cam = Build.Camera(7, 1, 0);
             cam.gameObject.AddComponent<aspectset>();
             newrun5 r = cam.gameObject.AddComponent<newrun5>();
-            // The touch buttons (removed where there is a keyboard); their wiring is click/clickup, bclick/bclickup.
-            GameObject canvas = Build.Ui("Canvas");
-            Build.Ui("go", canvas);
-            Build.Ui("back", canvas);
-            GameObject player = Duck("player", null, 1, -2.5f);
-            player.AddComponent<Rigidbody2D>();
-            player.AddComponent<CircleCollider2D>();
-            cam.gameObject.AddComponent<CameraClass>().m_look = player;
-            GameObject ice = Host.Prefab("ice", typeof(MeshRenderer));
-            ice.GetComponent<MeshRenderer>().meshSize = new Vector3(2, 10, 1);
+            // The touch buttons (removed where there is a keyboard) call click/clickup and bclick/bclickup.
+            Build.Ui("go", Build.Ui("Canvas"));
+            r.player = Duck("player", null, 1, -2.5f);
+            r.player.AddComponent<Rigidbody2D>();
+            r.player.AddComponent<CircleCollider2D>();
+            cam.gameObject.AddComponent<CameraClass>().m_look = r.player;
+            r.ice = r.icetop = Host.Prefab("ice", typeof(MeshRenderer));
+            r.ice.GetComponent<MeshRenderer>().meshSize = new Vector3(2, 10, 1);
             Build.Sprite("coin", 0.5f, 0.5f, null, -20, 0).AddComponent<CircleCollider2D>();
             Build.Obj("tl");
-            r.ice = r.icetop = ice;
             r.top = Build.Obj("top", null, 0, 6);
-            r.player = player;
             r.height = new float[] { 0, 1, 2 };
-            // Index current*3+after: two units forward (the move stops at one block) and one unit up per step
-            // of height; [9] the jump itself. A force f changes the speed by f/60 here.
-            r.jumpPower = new Vector2[10];
-            for (int i = 0; i < 9; i++) r.jumpPower[i] = new Vector2(132, 60 * (i % 3 - i / 3));
-            r.jumpPower[9] = new Vector2(0, 300);
+            // [current*3+after]: forward (the move stops after one block) and up one unit per step of height;
+            // [9]: the jump. A force f changes the speed by f/60 here.
+            r.jumpPower = Enumerable.Range(0, 9).Select(i => new Vector2(132, 60 * (i % 3 - i / 3))).Append(new Vector2(0, 300)).ToArray();
         }
 
-        static newrun5.blockrec Under(GameObject player)
+        public static newrun5.blockrec Under(GameObject player)
         {
             return Object.FindSceneObjectsOfType(typeof(newrun5.blockrec)).Cast<newrun5.blockrec>()
                 .OrderBy(b => Mathf.Abs(b.transform.position.x - player.transform.position.x)).First();
         }
         static bool Open(newrun5.blockrec b) { return b != null && b.top.GetComponent<newrun5.blockpair>().free; }
 
-        /// <summary>The duck falls under gravity until it stands on the block under it.</summary>
+        static int Toward(newrun5.blockrec b)
+        {
+            for (newrun5.blockrec f = b.next, p = b.prev; f != null || p != null; f = f?.next, p = p?.prev)
+                if (Open(f)) return 1; else if (Open(p)) return -1;
+            return 0;
+        }
+
         public static void Physics(GameObject player, ref bool air)
         {
-            if (Body(player).velocity.y > 0.01f) air = true;
+            air |= Body(player).velocity.y > 0.01f;
             if (!air) return;
             Fall(player);
             newrun5.blockrec b = Under(player);
@@ -60,62 +60,44 @@ namespace Example
             }
         }
 
-        /// <summary>Delivers the crush: the closed ceiling piece over the duck coming down onto its head.</summary>
-        public static bool Crushed(GameObject player, newrun5 r)
-        {
-            newrun5.blockrec b = Under(player);
-            if ((r.state != 3 && r.state != 4) || Open(b) || b.top.GetComponent<MeshRenderer>().bounds.min.y > player.transform.position.y + 0.5f) return false;
-            Host.Collide(player, b.top);
-            return true;
-        }
-
-        /// <summary>+1 or -1: the way to the nearest open piece (forward on a tie), 0 when none is near.</summary>
-        static int Toward(newrun5.blockrec b)
-        {
-            newrun5.blockrec f = b.next, p = b.prev;
-            for (int i = 0; i < 4; i++, f = f?.next, p = p?.prev)
-            {
-                if (Open(f)) return 1;
-                if (Open(p)) return -1;
-            }
-            return 0;
-        }
-
-        static void Key(KeyCode k) { Host.Press(k); Host.Frame(); Host.Release(k); }
-
         [Play("run5")]
         static void Play()
         {
             Host.Frame();
             newrun5 r = Camera.main.GetComponent<newrun5>();
-            GameObject player = GameObject.Find("player");
-            bool air = false;
-            Land(player, Under(player).gameObject, -3);
+            Land(r.player, Under(r.player).gameObject, -3);
             Key(KeyCode.LeftArrow);
             Host.Frame();
-            Say("Left on the first block (a mistake): duck at x " + player.transform.position.x + ", canvas " + (GameObject.Find("Canvas") != null));
-            int jumps = 0, state = -1;
-            for (int f = 0; f < 3600 && Application.loadedLevelName == "run5"; f++)
+            Say("Left on the first block (a mistake): duck at x " + r.player.transform.position.x + ", touch buttons " + (GameObject.Find("Canvas") != null));
+            if (Run(r, 12, 3600)) Say("crushed; fading " + (GameObject.Find("AutoFade") != null));
+            for (int i = 0; i < 300 && Application.loadedLevelName == "run5"; i++) Host.Frame();
+            SayEnd();
+        }
+
+        /// <summary>The user: forward while the ceiling is high, to the nearest gap while it hovers; after `careful`
+        /// jumps the duck goes on only while under a gap, so it stops under a closed piece. Plays n frames or until
+        /// the closed piece over the duck comes down on it (says true).</summary>
+        public static bool Run(newrun5 r, int careful, int n)
+        {
+            GameObject player = r.player;
+            bool air = false;
+            for (int f = 0, jumps = 0, state = -1; f < n; f++)
             {
+                newrun5.blockrec cur = r.currectrec, under = Under(player);
                 if (r.state != state)
+                    Say("ceiling " + (state = r.state) + " y " + F(r.top.transform.position.y) + ", speed " + F(r.upspeed) + ", hover " + F(r.staytime) +
+                        "; duck x " + F(player.transform.position.x) + (Open(under) ? " under a gap" : " under a closed piece") + ", blocks " + r.blockcount);
+                if ((r.state == 3 || r.state == 4) && !Open(under) && under.top.GetComponent<MeshRenderer>().bounds.min.y < player.transform.position.y + 0.5f)
                 {
-                    state = r.state;
-                    Say("ceiling state " + state + " at y " + r.top.transform.position.y.ToString("0.00") + ", up " + r.upspeed.ToString("0.0") + " down " +
-                        r.downspeed.ToString("0.0") + " hover " + r.staytime.ToString("0.0") + "; duck at x " + player.transform.position.x.ToString("0") +
-                        " under " + (Open(Under(player)) ? "a gap" : "a closed piece") + ", blocks " + r.blockcount + ", score " + MinigameInformationUI.score.ToString("0.0"));
+                    Host.Collide(player, under.top);
+                    return true;
                 }
-                newrun5.blockrec cur = r.currectrec;
-                int dir = cur == null || air ? 0 : jumps >= 12 ? (Open(cur) ? 1 : 0) : r.state < 2 ? 1 : Open(cur) ? 0 : Toward(cur);
+                int dir = cur == null || air ? 0 : jumps >= careful ? (Open(cur) ? 1 : 0) : r.state < 2 ? 1 : Open(cur) ? 0 : Toward(cur);
                 if (dir != 0) { Key(dir > 0 ? KeyCode.RightArrow : KeyCode.LeftArrow); jumps++; }
                 Physics(player, ref air);
-                if (Crushed(player, r))
-                {
-                    Say("crushed at x " + player.transform.position.x.ToString("0") + " after " + jumps + " jumps; fading: " + (GameObject.Find("AutoFade") != null));
-                    FramesUntilLoad(300);
-                }
                 Host.Frame();
             }
-            SayEnd();
+            return false;
         }
     }
 }
