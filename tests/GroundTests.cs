@@ -116,6 +116,22 @@ public class GroundTests
     }
 
     [Fact]
+    public void CeilingPiecesOnlyCrushWhileComingDownAndBumpTheDuckBackFromAhead()
+    {
+        GameObject player = Start("run5");
+        newrun5 r = Camera.main.GetComponent<newrun5>();
+        GameObject[] closed = r.top.GetComponentsInChildren<BoxCollider2D>().Select(c => c.gameObject).ToArray();
+        player.transform.position = new Vector3(closed[0].transform.position.x, -2.5f, 0);
+        Host.Collide(player, closed[0]);
+        Host.Trigger(player, closed[0]);
+        Host.Frame();
+        Assert.Null(GameObject.Find("AutoFade"));
+        Host.Collide(player, closed[1]);
+        Assert.Equal(new Vector2(-5, 2), Body(player).velocity);
+        Assert.True(r.back);
+    }
+
+    [Fact]
     public void CrushingCeilingTouchButtonsJumpForwardAndBack()
     {
         Game.Start("run5");
