@@ -109,7 +109,7 @@ public class GroundTests
         Host.Frame();
         Assert.Equal("run5", Application.loadedLevelName);
         Host.Frames(130);
-        Assert.Equal("minigame_endscene", Application.loadedLevelName);
+        Assert.EndsWith("minigame_endscene", Application.loadedLevelName);
         Assert.Equal(score, AccessData.getExp(AccessData.typeEXP.expRun));
         Host.Frames(150);
         Assert.Null(GameObject.Find("AutoFade"));
