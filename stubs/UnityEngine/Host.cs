@@ -31,9 +31,10 @@ namespace UnityEngine
 
         class Invocation { public MonoBehaviour owner; public string method; public float at, repeat; }
 
-        /// <summary>A new world: no objects, empty PlayerPrefs, time 0, no keys, the default screen and platform.</summary>
+        /// <summary>A new world: no objects (the old ones compare equal to null), empty PlayerPrefs, time 0, no keys, the default screen and platform.</summary>
         public static void Reset()
         {
+            foreach (GameObject go in objects) { go.destroyed = true; foreach (Component c in go.components) c.destroyed = true; }
             objects.Clear(); awaitAwake.Clear(); coroutines.Clear(); destroys.Clear(); invokes.Clear();
             asyncLoads.Clear(); log.Clear(); gui.Clear(); clickedGui.Clear(); hostMap.Clear();
             pendingLoad = null; building = false;
