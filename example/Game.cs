@@ -62,13 +62,14 @@ namespace Example
             else Host.Frames(120);
         }
 
-        /// <summary>Prints the scene the game is in, the GUI labels and the active texts on the screen.</summary>
+        /// <summary>Prints the scene the game is in, the GUI labels and the active texts with where they stand
+        /// (panels the game parks off screen show far out).</summary>
         public static void Show()
         {
             Console.WriteLine("== scene: " + Application.loadedLevelName);
             foreach (string g in Host.gui) Console.WriteLine("== gui: " + g);
             foreach (Text t in UnityEngine.Object.FindSceneObjectsOfType(typeof(Text)))
-                if (t.text != "") Console.WriteLine("== text " + Path(t.transform) + ": " + t.text.Replace("\n", " | "));
+                if (t.text != "") Console.WriteLine("== text " + Path(t.transform) + " at " + (Vector2)t.transform.position + ": " + t.text.Replace("\n", " | "));
         }
 
         public static string Path(Transform t) { return t.parent == null ? t.name : Path(t.parent) + "/" + t.name; }
