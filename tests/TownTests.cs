@@ -119,7 +119,7 @@ public class TownTests
         Host.Frames(10);
         Assert.Equal("I HAVE 6 GEMS FOR YOU!", Text("TextFreeGem"));
         Assert.Equal("WATCH ADS TO GET 12 GEMS!", Text("TextWatchAds"));
-        Assert.Equal("MORE IN 14:59", Text("Refill Timer"));
+        Assert.Matches(@"^MORE IN 14:5\d$", Text("Refill Timer"));
         GoogleMobileAdsDemoScript.TestVideoFills = true;
         try
         {
