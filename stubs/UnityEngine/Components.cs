@@ -7,9 +7,7 @@ namespace UnityEngine
 {
     public class Camera : Behaviour
     {
-        public bool orthographic = true;
         public float orthographicSize = 5f;
-        public Color backgroundColor;
         /// <summary>The camera on the active object tagged MainCamera.</summary>
         public static Camera main { get { foreach (GameObject g in GameObject.FindGameObjectsWithTag("MainCamera")) { Camera c = g.GetComponent<Camera>(); if (c != null) return c; } return null; } }
         float HalfWidth { get { return orthographicSize * Screen.width / Screen.height; } }
@@ -34,7 +32,6 @@ namespace UnityEngine
     {
         public Texture2D(int width, int height) { this.width = width; this.height = height; }
         public static Texture2D whiteTexture { get { return new Texture2D(4, 4) { name = "white" }; } }
-        public bool LoadImage(byte[] data) { return data != null && data.Length > 0; }
     }
 
     /// <summary>A blank sprite: a name and a size in world units.</summary>
@@ -45,17 +42,12 @@ namespace UnityEngine
         public Sprite(string name, float width, float height) { this.name = name; size = new Vector2(width, height); }
         public Bounds bounds { get { return new Bounds(Vector3.zero, size); } }
         public Rect rect { get { return new Rect(0, 0, size.x * 100, size.y * 100); } }
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f)
-        {
-            return new Sprite(texture == null ? "" : texture.name, rect.width / pixelsPerUnit, rect.height / pixelsPerUnit) { texture = texture };
-        }
     }
 
     public class Renderer : Component
     {
         public bool enabled = true;
         public int sortingOrder;
-        public string sortingLayerName = "Default";
         protected virtual Vector3 LocalSize { get { return Vector3.zero; } }
         /// <summary>The box around the sprite (or mesh) sized by the scale and turned by the z rotation, at the object's position.</summary>
         public Bounds bounds
@@ -73,7 +65,6 @@ namespace UnityEngine
     {
         public Sprite sprite;
         public Color color = Color.white;
-        public bool flipX, flipY;
         protected override Vector3 LocalSize { get { return sprite == null ? Vector3.zero : (Vector3)sprite.size; } }
     }
     public class MeshRenderer : Renderer
@@ -117,7 +108,6 @@ namespace UnityEngine
         public bool isPlaying { get { return played >= 0 && clip != null && (loop || played < clip.length); } }
         public void Play() { played = 0; }
         public void Stop() { played = -1; }
-        public void PlayOneShot(AudioClip c) { }
         internal void Advance(float dt) { if (played >= 0) played += dt; }
     }
 
@@ -128,8 +118,8 @@ namespace UnityEngine
     public class Rigidbody2D : Component
     {
         public Vector2 velocity;
-        public float angularVelocity, gravityScale = 1f, mass = 1f, drag, angularDrag;
-        public bool isKinematic, freezeRotation;
+        public float angularVelocity, gravityScale = 1f, mass = 1f;
+        public bool isKinematic;
         public CollisionDetectionMode2D collisionDetectionMode;
         public Vector2 position { get { return transform.position; } set { transform.position = new Vector3(value.x, value.y, transform.position.z); } }
         public float rotation { get { return transform.eulerAngles.z; } set { Vector3 e = transform.eulerAngles; transform.eulerAngles = new Vector3(e.x, e.y, value); } }
@@ -137,38 +127,25 @@ namespace UnityEngine
         public void AddForce(Vector2 force, ForceMode2D mode) { velocity = velocity + force / mass * (mode == ForceMode2D.Force ? Time.fixedDeltaTime : 1f); }
         public void AddForceAtPosition(Vector2 force, Vector2 position) { AddForce(force); }
         public void AddForceAtPosition(Vector2 force, Vector2 position, ForceMode2D mode) { AddForce(force, mode); }
-        public void AddTorque(float torque) { angularVelocity += torque / mass * Time.fixedDeltaTime; }
-        public void MovePosition(Vector2 p) { position = p; }
         /// <summary>The physics step: moves by the velocity and turns by the angular velocity (degrees a second).</summary>
         internal void Step(float dt)
         {
             if (dt <= 0) return;
             transform.position = transform.position + (Vector3)(velocity * dt);
-            if (!freezeRotation && angularVelocity != 0) rotation = rotation + angularVelocity * dt;
+            if (angularVelocity != 0) rotation = rotation + angularVelocity * dt;
         }
     }
 
     public class Collider2D : Behaviour
     {
         public bool isTrigger;
-        public Vector2 offset;
-        public Rigidbody2D attachedRigidbody { get { return GetComponent<Rigidbody2D>(); } }
     }
     public class BoxCollider2D : Collider2D { public Vector2 size = Vector2.one; }
     public class CircleCollider2D : Collider2D { public float radius = 0.5f; }
     public class PolygonCollider2D : Collider2D { }
-    public class EdgeCollider2D : Collider2D { }
 
-    public class Joint2D : Behaviour
-    {
-        public Rigidbody2D connectedBody;
-    }
-    public class AnchoredJoint2D : Joint2D
-    {
-        public Vector2 anchor, connectedAnchor;
-    }
-    public class WheelJoint2D : AnchoredJoint2D { }
-    public class HingeJoint2D : AnchoredJoint2D { }
+    public class Joint2D : Behaviour { }
+    public class WheelJoint2D : Joint2D { public Vector2 connectedAnchor; }
 
     /// <summary>What a collision message tells of the other object.</summary>
     public class Collision2D

@@ -12,10 +12,8 @@ namespace UnityEngine
         public static float timeScale = 1f;
         public static float deltaTime { get { return timeScale / 60f; } }
         public static float fixedDeltaTime { get { return timeScale / 60f; } }
-        public static float unscaledDeltaTime { get { return 1f / 60f; } }
         public static float time { get; internal set; }
         public static int frameCount { get; internal set; }
-        public static float realtimeSinceStartup { get { return frameCount / 60f; } }
         internal static void Reset() { timeScale = 1f; time = 0; frameCount = 0; }
     }
 
@@ -26,7 +24,6 @@ namespace UnityEngine
         public static string loadedLevelName { get; internal set; }
         /// <summary>Set by the host; a desktop player unless it says otherwise.</summary>
         public static RuntimePlatform platform = RuntimePlatform.LinuxPlayer;
-        public static bool isMobilePlatform { get { return platform == RuntimePlatform.IPhonePlayer || platform == RuntimePlatform.Android; } }
         /// <summary>Loads the scene at the end of the frame.</summary>
         public static void LoadLevel(string name) { Host.pendingLoad = name; }
         public static AsyncOperation LoadLevelAsync(string name)
@@ -35,8 +32,6 @@ namespace UnityEngine
             Host.asyncLoads.Add(op);
             return op;
         }
-        public static void OpenURL(string url) { Debug.Log("[host] open URL " + url); }
-        public static void Quit() { Debug.Log("[host] quit"); }
     }
 
     public class AsyncOperation
@@ -60,15 +55,12 @@ namespace UnityEngine
         internal float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
-    public class WaitForEndOfFrame : YieldInstruction { }
-    public class WaitForFixedUpdate : YieldInstruction { }
 
     public static class Debug
     {
         public static void Log(object message) { Write(message == null ? "Null" : Convert.ToString(message, CultureInfo.InvariantCulture)); }
         public static void Log(object message, Object context) { Log(message); }
         public static void LogWarning(object message) { Write("Warning: " + message); }
-        public static void LogError(object message) { Write("Error: " + message); }
         static void Write(string s)
         {
             Host.log.Add(s);
@@ -86,10 +78,6 @@ namespace UnityEngine
         public static Vector3 mousePosition;
         public static bool GetKeyDown(KeyCode k) { return down.Contains(k); }
         public static bool GetKeyUp(KeyCode k) { return up.Contains(k); }
-        public static bool GetKey(KeyCode k) { return held.Contains(k); }
-        public static bool GetMouseButtonDown(int b) { return GetKeyDown(KeyCode.Mouse0 + b); }
-        public static bool GetMouseButtonUp(int b) { return GetKeyUp(KeyCode.Mouse0 + b); }
-        public static bool GetMouseButton(int b) { return GetKey(KeyCode.Mouse0 + b); }
         internal static void Press(KeyCode k) { pressNext.Add(k); }
         internal static void Release(KeyCode k) { releaseNext.Add(k); }
         internal static void BeginFrame()
@@ -137,7 +125,6 @@ namespace UnityEngine
             assets[path] = asset;
         }
         public static Object Load(string path) { Object o; return assets.TryGetValue(path, out o) ? o : null; }
-        public static T Load<T>(string path) where T : Object { return Load(path) as T; }
         internal static void Clear() { assets.Clear(); }
     }
 
@@ -150,7 +137,6 @@ namespace UnityEngine
     {
         public static Color color = Color.white;
         public static void DrawTexture(Rect r, Texture t) { }
-        public static void Label(Rect r, string text) { Host.gui.Add(text); }
         /// <summary>Draws the button (its text goes on the screen list); true when the host clicked it this frame.</summary>
         public static bool Button(Rect r, string text) { Host.gui.Add("[" + text + "]"); return Host.clickedGui.Contains(text); }
     }

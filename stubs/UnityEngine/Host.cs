@@ -14,7 +14,6 @@ namespace UnityEngine
         static List<Component> awaitAwake = new List<Component>();
         static List<Coroutine> coroutines = new List<Coroutine>();
         static List<KeyValuePair<Object, float>> destroys = new List<KeyValuePair<Object, float>>();
-        static List<Invocation> invokes = new List<Invocation>();
         static Dictionary<string, Action> builders = new Dictionary<string, Action>();
         static Dictionary<string, string> hostMap = new Dictionary<string, string>();
         static bool building;
@@ -29,13 +28,11 @@ namespace UnityEngine
         /// <summary>The labels GUILayout drew in the last frame.</summary>
         public static List<string> gui = new List<string>();
 
-        class Invocation { public MonoBehaviour owner; public string method; public float at, repeat; }
-
         /// <summary>A new world: no objects (those of the old world compare equal to null), empty PlayerPrefs, time 0, no keys, the default screen and platform.</summary>
         public static void Reset()
         {
             foreach (GameObject go in objects) { go.destroyed = true; foreach (Component c in go.components) c.destroyed = true; }
-            objects.Clear(); awaitAwake.Clear(); coroutines.Clear(); destroys.Clear(); invokes.Clear();
+            objects.Clear(); awaitAwake.Clear(); coroutines.Clear(); destroys.Clear();
             asyncLoads.Clear(); log.Clear(); gui.Clear(); clickedGui.Clear(); hostMap.Clear();
             pendingLoad = null; building = false;
             PlayerPrefs.DeleteAll(); Resources.Clear(); Input.Clear(); Random.InitState(0);
@@ -46,7 +43,6 @@ namespace UnityEngine
         }
 
         public static void RegisterScene(string name, Action build) { builders[name] = build; }
-        public static bool HasScene(string name) { return builders.ContainsKey(name); }
 
         /// <summary>Maps a host name that the game calls to an address of this machine ("127.0.0.1:port").</summary>
         public static void MapHost(string host, string address) { hostMap[host] = address; }
@@ -98,7 +94,6 @@ namespace UnityEngine
             foreach (Rigidbody2D rb in Live<Rigidbody2D>().ToArray()) rb.Step(Time.deltaTime);
             ForEachLive("Update");
             RunCoroutines();
-            RunInvokes();
             foreach (AsyncOperation op in asyncLoads.ToArray()) op.Advance();
             foreach (Animator a in Live<Animator>()) a.Advance(Time.deltaTime);
             foreach (AudioSource a in Live<AudioSource>()) a.Advance(Time.deltaTime);
@@ -193,7 +188,6 @@ namespace UnityEngine
         /// <summary>Both objects get OnTriggerEnter2D with the other's collider.</summary>
         public static void Trigger(GameObject a, GameObject b) { Contact(a, b, "OnTriggerEnter2D"); }
         public static void TriggerStay(GameObject a, GameObject b) { Contact(a, b, "OnTriggerStay2D"); }
-        public static void TriggerExit(GameObject a, GameObject b) { Contact(a, b, "OnTriggerExit2D"); }
         /// <summary>Both objects get OnCollisionEnter2D with a Collision2D naming the other.</summary>
         public static void Collide(GameObject a, GameObject b) { Contact(a, b, "OnCollisionEnter2D"); }
         static void Contact(GameObject a, GameObject b, string message)
@@ -245,7 +239,7 @@ namespace UnityEngine
             else o.destroyed = true;
         }
 
-        // ---- coroutines and Invoke ----
+        // ---- coroutines ----
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
             Coroutine co = new Coroutine { owner = owner };
@@ -254,7 +248,6 @@ namespace UnityEngine
             Step(co);
             return co;
         }
-        internal static void StopCoroutines(MonoBehaviour owner) { foreach (Coroutine c in coroutines) if (c.owner == (object)owner) c.done = true; }
         static void RunCoroutines()
         {
             foreach (Coroutine co in coroutines.ToArray())
@@ -287,24 +280,6 @@ namespace UnityEngine
                 return;
             }
             co.done = true;
-        }
-        internal static void Schedule(MonoBehaviour owner, string method, float time, float repeat)
-        {
-            invokes.Add(new Invocation { owner = owner, method = method, at = Time.time + time, repeat = repeat });
-        }
-        internal static void CancelInvokes(MonoBehaviour owner, string method)
-        {
-            invokes.RemoveAll(i => i.owner == (object)owner && (method == null || i.method == method));
-        }
-        static void RunInvokes()
-        {
-            foreach (Invocation i in invokes.ToArray())
-            {
-                if (i.owner.destroyed) { invokes.Remove(i); continue; }
-                if (i.at > Time.time) continue;
-                if (i.repeat >= 0) i.at += Math.Max(i.repeat, Time.deltaTime); else invokes.Remove(i);
-                Call(i.owner, i.method);
-            }
         }
     }
 }

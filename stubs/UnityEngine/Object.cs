@@ -28,7 +28,6 @@ namespace UnityEngine
 
         public static void Destroy(Object obj) { Destroy(obj, 0f); }
         public static void Destroy(Object obj, float t) { if ((object)obj != null) Host.QueueDestroy(obj, t); }
-        public static void DestroyImmediate(Object obj) { if ((object)obj != null) Host.DestroyNow(obj); }
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target as GameObject ?? (target as Component)?.gameObject;
@@ -101,10 +100,7 @@ namespace UnityEngine
         public T GetComponent<T>() { foreach (Component c in components) if (c is T && !c.destroyed) return (T)(object)c; return default(T); }
         public Component GetComponent(Type type) { foreach (Component c in components) if (type.IsInstanceOfType(c) && !c.destroyed) return c; return null; }
         public T[] GetComponents<T>() { return components.Where(c => c is T && !c.destroyed).Cast<T>().ToArray(); }
-        public T GetComponentInChildren<T>() { return transform.Walk().Select(t => t.gameObject.GetComponent<T>()).FirstOrDefault(c => c != null); }
         public T[] GetComponentsInChildren<T>() { return transform.Walk().SelectMany(t => t.gameObject.GetComponents<T>()).ToArray(); }
-        public bool CompareTag(string t) { return tag == t; }
-        public void SendMessage(string method) { foreach (Component c in components.ToArray()) Host.Call(c, method); }
 
         /// <summary>Finds an active object by name, or by a path "A/B/C" of names up the parent chain.</summary>
         public static GameObject Find(string name)
@@ -121,8 +117,6 @@ namespace UnityEngine
             }
             return null;
         }
-        public static GameObject FindWithTag(string tag) { return Host.SceneObjects().FirstOrDefault(g => g.activeInHierarchy && g.tag == tag); }
-        public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
         public static GameObject[] FindGameObjectsWithTag(string tag) { return Host.SceneObjects().Where(g => g.activeInHierarchy && g.tag == tag).ToArray(); }
     }
 
@@ -135,10 +129,7 @@ namespace UnityEngine
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
         public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
         public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
-        public T GetComponentInChildren<T>() { return gameObject.GetComponentInChildren<T>(); }
         public T[] GetComponentsInChildren<T>() { return gameObject.GetComponentsInChildren<T>(); }
-        public bool CompareTag(string t) { return gameObject.tag == t; }
-        public void SendMessage(string method) { gameObject.SendMessage(method); }
     }
 
     public class Behaviour : Component
@@ -149,7 +140,6 @@ namespace UnityEngine
             get { return isEnabled; }
             set { if (isEnabled == value) return; isEnabled = value; if (gameObject.activeInHierarchy) Host.Call(this, value ? "OnEnable" : "OnDisable"); }
         }
-        public bool isActiveAndEnabled { get { return isEnabled && gameObject.activeInHierarchy; } }
     }
 
     public class Coroutine
@@ -166,25 +156,10 @@ namespace UnityEngine
     {
         internal bool awoken, started;
         public Coroutine StartCoroutine(IEnumerator routine) { return Host.StartCoroutine(this, routine); }
-        public Coroutine StartCoroutine(string methodName)
-        {
-            MethodInfo m = Host.FindMethod(GetType(), methodName);
-            return StartCoroutine((IEnumerator)m.Invoke(this, new object[0]));
-        }
-        public void StopCoroutine(Coroutine c) { if (c != null) c.done = true; }
-        public void StopAllCoroutines() { Host.StopCoroutines(this); }
-        public void Invoke(string methodName, float time) { Host.Schedule(this, methodName, time, -1); }
-        public void InvokeRepeating(string methodName, float time, float repeatRate) { Host.Schedule(this, methodName, time, repeatRate); }
-        public void CancelInvoke() { Host.CancelInvokes(this, null); }
-        public void CancelInvoke(string methodName) { Host.CancelInvokes(this, methodName); }
         public static void print(object message) { Debug.Log(message); }
     }
 
     public class MissingReferenceException : Exception { public MissingReferenceException(string m) : base(m) { } }
 
     [AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
-    [AttributeUsage(AttributeTargets.Field)] public class HideInInspector : Attribute { }
-    [AttributeUsage(AttributeTargets.Field)] public class HeaderAttribute : Attribute { public HeaderAttribute(string h) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class RangeAttribute : Attribute { public RangeAttribute(float a, float b) { } }
-    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public class RequireComponent : Attribute { public RequireComponent(Type t) { } }
 }

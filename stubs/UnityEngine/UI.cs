@@ -10,17 +10,16 @@ namespace UnityEngine.UI
         public Color color = Color.white;
         public RectTransform rectTransform { get { return (RectTransform)transform; } }
     }
-    public class Text : Graphic { public string text = ""; public int fontSize = 14; }
+    public class Text : Graphic { public string text = ""; }
     public class Image : Graphic { public Sprite sprite; public float fillAmount = 1f; }
     public class RawImage : Graphic { public Texture texture; }
-    public class Selectable : Behaviour { public bool interactable = true; }
+    public class Selectable : Behaviour { }
     public class Button : Selectable
     {
         public class ButtonClickedEvent
         {
             List<Action> calls = new List<Action>();
             public void AddListener(Action a) { calls.Add(a); }
-            public void RemoveAllListeners() { calls.Clear(); }
             public void Invoke() { foreach (Action a in calls.ToArray()) a(); }
         }
         public ButtonClickedEvent onClick = new ButtonClickedEvent();
@@ -30,12 +29,7 @@ namespace UnityEngine.UI
 
 namespace UnityEngine.SceneManagement
 {
-    public struct Scene { public string name { get; internal set; } }
-    public static class SceneManager
-    {
-        public static void LoadScene(string name) { Application.LoadLevel(name); }
-        public static Scene GetActiveScene() { return new Scene { name = Application.loadedLevelName }; }
-    }
+    static class NamespaceMarker { }
 }
 
 namespace UnityEngine.Networking

@@ -7,7 +7,7 @@ using System.Net.Http;
 
 namespace UnityEngine
 {
-    public class WWW : IDisposable
+    public class WWW
     {
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
         public string url { get; private set; }
@@ -42,6 +42,5 @@ namespace UnityEngine
         /// <summary>Form encoding: a space becomes '+'.</summary>
         public static string EscapeURL(string s) { return WebUtility.UrlEncode(s ?? ""); }
         public static string UnEscapeURL(string s) { return WebUtility.UrlDecode(s ?? ""); }
-        public void Dispose() { }
     }
 }
