@@ -24,7 +24,6 @@ public static class GameWebServer
     static TcpListener listener;
 
     public static int Port { get; private set; }
-    public static string BaseAddress { get { return "http://127.0.0.1:" + Port + "/"; } }
 
     /// <summary>Starts the server with an empty store at a free port on 127.0.0.1 and returns the
     /// port; while it runs, a second call returns the same port.</summary>
@@ -40,16 +39,6 @@ public static class GameWebServer
             TcpListener mine = listener;
             new Thread(() => Accept(mine)) { IsBackground = true, Name = "GameWebServer" }.Start();
             return Port;
-        }
-    }
-
-    public static void Stop()
-    {
-        lock (gate)
-        {
-            if (listener == null) return;
-            listener.Stop();
-            listener = null;
         }
     }
 
