@@ -10,9 +10,6 @@ using System.Collections.Generic;
 /// </summary>
 public class DuckSpriteManagement : MonoBehaviour {
 	public enum CustomSpriteList {
-		hair,
-		eye,
-		texture,
 		hat,
 		costume
 	};
@@ -62,13 +59,7 @@ public class DuckSpriteManagement : MonoBehaviour {
 		if(!loadSaved(index)){
 			return;
 		}
-		if(part == CustomSpriteList.hair){
-			hairId = itemId;
-		}else if(part == CustomSpriteList.eye){
-			eyeId = itemId;
-		}else if(part == CustomSpriteList.texture){
-			textureId = itemId;
-		}else if(part == CustomSpriteList.hat){
+		if(part == CustomSpriteList.hat){
 			hatId = itemId;
 		}else{
 			costumeId = itemId;

@@ -11,16 +11,7 @@ public class Ferr2D_Path : MonoBehaviour
 
 public class Ferr2DT_PathTerrain : MonoBehaviour
 {
-    Ferr2D_Path Path
-    {
-        get
-        {
-            Ferr2D_Path p = GetComponent<Ferr2D_Path>();
-            if (p == null) p = gameObject.AddComponent<Ferr2D_Path>();
-            if (p.pathVerts == null) p.pathVerts = new List<Vector2>();
-            return p;
-        }
-    }
+    Ferr2D_Path Path { get { return GetComponent<Ferr2D_Path>(); } }
 
     public void ClearPoints() { Path.pathVerts.Clear(); }
 

@@ -103,14 +103,18 @@ public class GroundTests
         Assert.True(r.blockcount > 18);
         Assert.Equal(18, Count(typeof(newrun5.blockrec)));
         Assert.False(GroundRun.Under(player).top.GetComponent<newrun5.blockpair>().free);
-        float score = MinigameInformationUI.score;
+        float score = MinigameInformationUI.score, coins = CoinSystem.coinInPocket;
         Assert.True(score > 5);
+        Assert.True(coins >= 2);
         Assert.NotNull(GameObject.Find("AutoFade"));
         Host.Frame();
         Assert.Equal("run5", Application.loadedLevelName);
         Host.Frames(130);
         Assert.EndsWith("minigame_endscene", Application.loadedLevelName);
         Assert.Equal(score, AccessData.getExp(AccessData.typeEXP.expRun));
+        Host.Frame();
+        Assert.Equal(coins.ToString(), Object.FindObjectOfType<minigame_endscene>().coin.text);
+        Assert.Equal(coins, PlayerPrefs.GetFloat("coin"));
         Host.Frames(150);
         Assert.Null(GameObject.Find("AutoFade"));
     }

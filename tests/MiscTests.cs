@@ -17,7 +17,6 @@ public class MiscTests
     }
     static void StartSound()
     {
-        SoundBackground.me = null; // a fresh game has no music object yet
         Game.Start("sound");
         Host.Frame();
     }

@@ -48,13 +48,16 @@ public class TownTests
     }
 
     [Fact]
-    public void UnlockPopupsWalkFromCrownToTrainerAndAllowTheArrows()
+    public void UnlockPopupsWalkFromCrownToTrainerAllowTheArrowsAndAWonKeyShowsOnce()
     {
         Game.Start("town1");
         Assert.False(Shown("Unlocked Crown"));
+        Assert.False(Shown("keybg"));
+        raceres.presentkey = "2";   // a race win granted key2
         Revisit("EndSinglePlayerMode");
         Host.Frame();
         Assert.True(Shown("Unlocked Crown"));
+        Assert.True(Shown("keybg"));
         Assert.False(questdetector.arrowclick);
         Assert.Null(GameObject.Find("B Facebook Friend"));   // off a phone
         questdetector q = Quests();
@@ -66,12 +69,13 @@ public class TownTests
         Assert.False(Shown("Unlocked Facebook Friend"));   // free version: no Facebook popup
         Assert.Equal("have", PlayerPrefs.GetString("EndSinglePlayerModeAllshow"));
         Assert.True(questdetector.arrowclick);
-        GameObject.Find("keybg").GetComponent<RectTransform>().anchoredPosition = Vector2.zero;
         q.hidekey();
         Assert.Equal(800, GameObject.Find("keybg").GetComponent<RectTransform>().anchoredPosition.y);
 
         Revisit();
+        Host.Frame();
         Assert.False(Shown("Unlocked Crown"));
+        Assert.False(Shown("keybg"));
         Assert.True(questdetector.arrowclick);
     }
 

@@ -37,12 +37,10 @@ namespace Example
             }
         }
 
-        /// <summary>What the minigame does as it ends: duck 3 (saved) had startExp of type t, the run
+        /// <summary>What the minigame does as it ends: duck 3 had startExp of type t, the run
         /// adds score and leaves coins in the pocket; it was started from town townNo's training select.</summary>
-        public static void Finish(AccessData.typeEXP t, float startExp, float score, float coins, string train = "newrun5", string townNo = "1")
+        public static void Finish(AccessData.typeEXP t, float startExp, float score, float coins, string train = "run5", string townNo = "1")
         {
-            PlayerPrefs.SetString("duckData3_id", "3");
-            PlayerPrefs.SetString("duckData3_name", "Quacky");
             AccessData.currentsave = "3";
             AccessData.setExp(t, startExp);
             selecttrain.currenttrain = train;
@@ -101,7 +99,7 @@ namespace Example
 
             Console.WriteLine("-- run 3: FLY at the level cap; the notice until capok; free gems offline, then online");
             Game.Start("Free Ver minigame_endscene");
-            Finish(AccessData.typeEXP.expFly, AccessData.LevelToExp(99), 500, 7, "f4");
+            Finish(AccessData.typeEXP.expFly, AccessData.LevelToExp(99), 500, 7, "fly4");
             Host.Frame(); Say("level cap");
             End.capok(); Host.Frames(3); Say("capok");
             End.retry(); Host.Frame(); Say("Retry with 0 gems");
@@ -117,7 +115,7 @@ namespace Example
             Console.WriteLine("-- run 4: FLY at the cap after single player mode ended (the town saved EndSinglePlayerMode)");
             Game.Start("Free Ver minigame_endscene");
             PlayerPrefs.SetString("EndSinglePlayerMode", "yes");
-            Finish(AccessData.typeEXP.expFly, AccessData.LevelToExp(99), 80, 0, "f4");
+            Finish(AccessData.typeEXP.expFly, AccessData.LevelToExp(99), 80, 0, "fly4");
             Host.Frame(); Say("at the cap, no notice");
         }
 
@@ -125,7 +123,7 @@ namespace Example
         [Play("minigame_endscene")]
         static void PlayPlain()
         {
-            Finish(AccessData.typeEXP.expJump, 0, 60, 5, "jn2");
+            Finish(AccessData.typeEXP.expJump, 0, 60, 5, "jump2");
             Host.Frame();
             Console.WriteLine(">> forwarded to " + Application.loadedLevelName + ", coins saved " + PlayerPrefs.GetFloat("coin"));
             Until(() => GameObject.Find("Button") == null);

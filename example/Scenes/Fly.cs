@@ -1,4 +1,4 @@
-// What the three flying minigames share: the HUD, and the contacts Unity's physics would report.
+// What the three flying minigames share: the contacts Unity's physics would report.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -9,15 +9,6 @@ namespace Example
 {
     public static class FlyHost
     {
-        /// <summary>The minigame HUD (MinigameInformationUI with its score and coin texts).</summary>
-        public static void Hud()
-        {
-            GameObject canvas = Build.Ui("HUD");
-            MinigameInformationUI ui = canvas.AddComponent<MinigameInformationUI>();
-            ui.scoreText = Build.Text("score", canvas);
-            ui.coinText = Build.Text("coin", canvas);
-        }
-
         public static string HudText()
         {
             MinigameInformationUI ui = UnityEngine.Object.FindObjectOfType<MinigameInformationUI>();

@@ -34,7 +34,7 @@ namespace Example
             GameObject coin = Build.Sprite("coindummy", 0.5f, 0.5f, cam.gameObject, 0, 10);
             coin.AddComponent<CircleCollider2D>().radius = 0.25f;
             coin.AddComponent<coinremove2>();
-            Hud();
+            GroundKit.Hud();
         }
 
         public static float LaneH { get { return aspectset.vertExtent * 2 / 5; } }

@@ -35,7 +35,7 @@ namespace Example
             GameObject coin = Build.Sprite("coinmaster", 0.5f, 0.5f, cam.gameObject, 0, 20);
             coin.AddComponent<CircleCollider2D>().radius = 0.25f;
             coin.AddComponent<coinremove2>();
-            Hud();
+            GroundKit.Hud();
         }
 
         /// <summary>The gates in play (their rollers), nearest first.</summary>

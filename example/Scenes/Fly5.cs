@@ -38,7 +38,7 @@ namespace Example
             coin.AddComponent<Rigidbody2D>().gravityScale = 0;
             coin.AddComponent<CircleCollider2D>().radius = 0.25f;
             coin.AddComponent<coinremove>();
-            Hud();
+            GroundKit.Hud();
         }
 
         static bool held;

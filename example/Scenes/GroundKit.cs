@@ -21,14 +21,14 @@ namespace Example
             return d;
         }
 
-        /// <summary>The minigame HUD; the duck is the one chosen on the select screen (slot 0 when none was).</summary>
+        /// <summary>The minigame HUD (the flying ones' too); the duck is the one chosen on the select screen (slot 0 when none was).</summary>
         public static void Hud()
         {
             if (AccessData.currentsave == null) AccessData.currentsave = "0";
             GameObject canvas = Build.Ui("HUD");
             MinigameInformationUI ui = canvas.AddComponent<MinigameInformationUI>();
-            ui.scoreText = Build.Text("score", canvas);
-            ui.coinText = Build.Text("coin", canvas);
+            ui.scoreText = Build.Text("HUD Score", canvas);
+            ui.coinText = Build.Text("HUD Coin", canvas);
         }
 
         public static void Coin(GameObject go)

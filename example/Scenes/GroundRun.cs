@@ -60,6 +60,13 @@ namespace Example
             }
         }
 
+        /// <summary>The coins the duck overlaps (its radius 0.5, a coin's 0.25) report the touch.</summary>
+        static void Coins(GameObject player)
+        {
+            foreach (CircleCollider2D c in Object.FindSceneObjectsOfType(typeof(CircleCollider2D)))
+                if (c.isTrigger && (c.transform.position - player.transform.position).magnitude < 0.75f) Host.Trigger(c.gameObject, player);
+        }
+
         [Play("run5")]
         static void Play()
         {
@@ -72,6 +79,8 @@ namespace Example
             if (Run(r, 12, 3600)) Say("crushed; fading " + (GameObject.Find("AutoFade") != null));
             for (int i = 0; i < 300 && Application.loadedLevelName == "run5"; i++) Host.Frame();
             SayEnd();
+            Host.Frames(2);
+            Say("end screen " + Application.loadedLevelName + ": coin " + Object.FindObjectOfType<minigame_endscene>().coin.text + ", coins saved " + PlayerPrefs.GetFloat("coin"));
         }
 
         /// <summary>The user: forward while the ceiling is high, to the nearest gap while it hovers; after `careful`
@@ -86,7 +95,7 @@ namespace Example
                 newrun5.blockrec cur = r.currectrec, under = Under(player);
                 if (r.state != state)
                     Say("ceiling " + (state = r.state) + " y " + F(r.top.transform.position.y) + ", speed " + F(r.upspeed) + ", hover " + F(r.staytime) +
-                        "; duck x " + F(player.transform.position.x) + (Open(under) ? " under a gap" : " under a closed piece") + ", blocks " + r.blockcount);
+                        "; duck x " + F(player.transform.position.x) + (Open(under) ? " under a gap" : " under a closed piece") + ", blocks " + r.blockcount + ", coins " + CoinSystem.coinInPocket);
                 if ((r.state == 3 || r.state == 4) && !Open(under) && under.top.GetComponent<MeshRenderer>().bounds.min.y < player.transform.position.y + 0.5f)
                 {
                     Host.Collide(player, under.top);
@@ -95,6 +104,7 @@ namespace Example
                 int dir = cur == null || air ? 0 : jumps >= careful ? (Open(cur) ? 1 : 0) : r.state < 2 ? 1 : Open(cur) ? 0 : Toward(cur);
                 if (dir != 0) { Key(dir > 0 ? KeyCode.RightArrow : KeyCode.LeftArrow); jumps++; }
                 Physics(player, ref air);
+                Coins(player);
                 Host.Frame();
             }
             return false;

@@ -101,23 +101,25 @@ namespace Example
             Host.Frame();
             Say("cash shop: scene " + Application.loadedLevelName + ", back to " + InAppShop.backScene);
 
-            Say("second visit, 50 minutes later: quest race 1 won (ticket1), single-player mode over (the cutscene's EndSinglePlayerMode=yes)");
+            Say("second visit, 50 minutes later: quest race 1 won (ticket1, key2), single-player mode over (the cutscene's EndSinglePlayerMode=yes)");
             PlayerPrefs.SetString("town1Quest1", "pass");
             PlayerPrefs.SetString("ticket1", "pass");
+            PlayerPrefs.SetString("key2", "ok");
+            raceres.presentkey = "2";
             PlayerPrefs.SetString("EndSinglePlayerMode", "yes");
             PlayerPrefs.SetString("NextGemTime", DateTime.Now.AddMinutes(-50).ToString());
             Host.LoadScene("town1");
             Say("crown " + (Shown("Unlocked Crown") ? "shown" : "hidden") + ", arrows " + questdetector.arrowclick + ", cash shop animator " + (GameObject.Find("Free Ver --- Cash Shop").GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("New State") ? "reset to New State" : "warping"));
             Host.Frames(120);
+            Say("key popup " + (Shown("keybg") ? "shown" : "hidden") + ", presentkey " + raceres.presentkey);
             Markers();
             Corner();
             Quests().hidecw(0);
             Say("hidecw(0): crown " + (Shown("Unlocked Crown") ? "shown" : "hidden") + ", trainer " + (Shown("Unlocked Improved Trainer") ? "shown" : "hidden"));
             Quests().hidecw(1);
             Say("hidecw(1): trainer " + (Shown("Unlocked Improved Trainer") ? "shown" : "hidden") + ", EndSinglePlayerModeAllshow=" + PlayerPrefs.GetString("EndSinglePlayerModeAllshow") + ", arrows " + questdetector.arrowclick);
-            GameObject.Find("keybg").GetComponent<RectTransform>().anchoredPosition = Vector2.zero;
             Quests().hidekey();
-            Say("hidekey: key popup at " + GameObject.Find("keybg").GetComponent<RectTransform>().anchoredPosition);
+            Say("hidekey: key popup " + (Shown("keybg") ? "shown" : "hidden"));
             Quests().getnormalgem();
             Host.Frame();
             Corner();
@@ -126,6 +128,7 @@ namespace Example
             Host.UnmapHost("nist.time.gov");
             Host.LoadScene("town1");
             Host.Frames(120);
+            Say("key popup " + (Shown("keybg") ? "shown" : "hidden"));
             Markers();
             Corner();
             Say("Debug text: " + Text("Debug").Replace("\n\r", " | ").Substring(0, 60) + " ...");

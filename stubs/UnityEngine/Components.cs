@@ -85,11 +85,10 @@ namespace UnityEngine
     {
         string state = "";
         float time;
-        public float speed = 1f;
         public void Play(string stateName) { Play(stateName, -1, 0f); }
         public void Play(string stateName, int layer, float normalizedTime) { state = stateName; time = normalizedTime < 0 ? 0 : normalizedTime; }
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) { return new AnimatorStateInfo { state = state, normalizedTime = time }; }
-        internal void Advance(float dt) { if (isEnabled) time += dt * speed; }
+        internal void Advance(float dt) { if (isEnabled) time += dt; }
     }
 
     /// <summary>A blank clip: a name and a length in seconds.</summary>
@@ -102,7 +101,7 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public bool loop, mute, playOnAwake = true;
+        public bool loop, mute;
         public float volume = 1f;
         float played = -1;
         public bool isPlaying { get { return played >= 0 && clip != null && (loop || played < clip.length); } }
@@ -111,22 +110,18 @@ namespace UnityEngine
         internal void Advance(float dt) { if (played >= 0) played += dt; }
     }
 
-    public enum ForceMode2D { Force, Impulse }
     public enum CollisionDetectionMode2D { Discrete, Continuous }
-    public enum RigidbodyType2D { Dynamic, Kinematic, Static }
 
     public class Rigidbody2D : Component
     {
         public Vector2 velocity;
-        public float angularVelocity, gravityScale = 1f, mass = 1f;
+        public float angularVelocity, gravityScale = 1f;
         public bool isKinematic;
         public CollisionDetectionMode2D collisionDetectionMode;
         public Vector2 position { get { return transform.position; } set { transform.position = new Vector3(value.x, value.y, transform.position.z); } }
         public float rotation { get { return transform.eulerAngles.z; } set { Vector3 e = transform.eulerAngles; transform.eulerAngles = new Vector3(e.x, e.y, value); } }
-        public void AddForce(Vector2 force) { AddForce(force, ForceMode2D.Force); }
-        public void AddForce(Vector2 force, ForceMode2D mode) { velocity = velocity + force / mass * (mode == ForceMode2D.Force ? Time.fixedDeltaTime : 1f); }
+        public void AddForce(Vector2 force) { velocity = velocity + force * Time.fixedDeltaTime; }
         public void AddForceAtPosition(Vector2 force, Vector2 position) { AddForce(force); }
-        public void AddForceAtPosition(Vector2 force, Vector2 position, ForceMode2D mode) { AddForce(force, mode); }
         /// <summary>The physics step: moves by the velocity and turns by the angular velocity (degrees a second).</summary>
         internal void Step(float dt)
         {

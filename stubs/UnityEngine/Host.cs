@@ -156,7 +156,7 @@ namespace UnityEngine
             MonoBehaviour b = c as MonoBehaviour;
             if (b != null && !b.awoken) { b.awoken = true; Call(b, "Awake"); if (b.isEnabled) Call(b, "OnEnable"); }
             AudioSource a = c as AudioSource;
-            if (a != null && a.playOnAwake && a.clip != null) a.Play();
+            if (a != null && a.clip != null) a.Play();
         }
 
         /// <summary>Calls a message by name (private ones too) with the given arguments, if the script has it.</summary>
