@@ -1,4 +1,4 @@
-// What the three flying minigames share: the contacts Unity's physics would report.
+// What the three flying minigames share, and the contacts Unity's physics would report (run5's coins too).
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -60,13 +60,6 @@ namespace Example
             }
         }
 
-        /// <summary>The coins the duck overlaps (its radius 0.5, a coin's 0.25) report the touch.</summary>
-        static void Coins(GameObject player)
-        {
-            foreach (CircleCollider2D c in Object.FindSceneObjectsOfType(typeof(CircleCollider2D)))
-                if (c.isTrigger && (c.transform.position - player.transform.position).magnitude < 0.75f) Host.Trigger(c.gameObject, player);
-        }
-
         [Play("run5")]
         static void Play()
         {
@@ -104,7 +97,7 @@ namespace Example
                 int dir = cur == null || air ? 0 : jumps >= careful ? (Open(cur) ? 1 : 0) : r.state < 2 ? 1 : Open(cur) ? 0 : Toward(cur);
                 if (dir != 0) { Key(dir > 0 ? KeyCode.RightArrow : KeyCode.LeftArrow); jumps++; }
                 Physics(player, ref air);
-                Coins(player);
+                FlyHost.Contacts();   // the coins the duck runs over
                 Host.Frame();
             }
             return false;
