@@ -271,7 +271,7 @@ public class fly3camera : MonoBehaviour {
     }
     void FixedUpdate() {
         Vector2 pos2 = player.transform.position;
-        pos2.x = Camera.main.transform.position.x - aspectset.horzExtent + 2;
+        pos2.x = Camera.main.transform.position.x - aspectset.horzExtent + 1;
         player.transform.position = pos2;
     }
 

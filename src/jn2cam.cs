@@ -324,6 +324,7 @@ public class jn2cam : MonoBehaviour
                 v.y = pcl.stopmoveup;
             }
             
+            if (lastpat != null)
             for (int i = lastpat.transform.childCount - 1; i >= 0; i--)
             {
                 Destroy(lastpat.transform.GetChild(i).GetComponent<BoxCollider2D>());

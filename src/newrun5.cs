@@ -441,6 +441,8 @@ public class newrun5 : MonoBehaviour {
 	}
 	public class plc:MonoBehaviour
 	{
+		// Set by the first crush, so later contacts during the fade add no more experience.
+		bool crushed;
 		void OnCollisionEnter2D(Collision2D coll)
 		{
 			// Any non-hazard contact counts as landing and becomes the current block.
@@ -457,8 +459,9 @@ public class newrun5 : MonoBehaviour {
 				// down. Farther ahead it bounces the player back.
 				if(col.gameObject.transform.position.x-gameObject.transform.position.x<1.6f)
 				{
-					if(Camera.main.GetComponent<newrun5>().state==3||Camera.main.GetComponent<newrun5>().state==4)
+					if(!crushed&&(Camera.main.GetComponent<newrun5>().state==3||Camera.main.GetComponent<newrun5>().state==4))
 					{
+                            crushed=true;
                             AccessData.addExp(AccessData.typeEXP.expRun,MinigameInformationUI.score);
                             AutoFade.LoadLevel("minigame_endscene",2,2,Color.white);
 						
@@ -481,8 +484,9 @@ public class newrun5 : MonoBehaviour {
 				
 				if(gameObject.transform.position.x>other.gameObject.transform.position.x-95f)
 				{
-					if(Camera.main.GetComponent<newrun5>().state==3||Camera.main.GetComponent<newrun5>().state==4)
+					if(!crushed&&(Camera.main.GetComponent<newrun5>().state==3||Camera.main.GetComponent<newrun5>().state==4))
 					{
+                        crushed=true;
                         AccessData.addExp(AccessData.typeEXP.expRun,MinigameInformationUI.score);
                         AutoFade.LoadLevel("minigame_endscene",2,2,Color.white);
 					}

@@ -78,7 +78,12 @@ public class onlineselectfriendCtrl : MonoBehaviour {
         yield return www;
         Debug.Log("****** " + WWW.UnEscapeURL(www.text));
         visit = true;
-		onlineselectfriendCtrl.MOSAVEDATA msd = JsonUtility.FromJson<onlineselectfriendCtrl.MOSAVEDATA>(www.text);
+		onlineselectfriendCtrl.MOSAVEDATA msd = null;
+		try{
+			msd = JsonUtility.FromJson<onlineselectfriendCtrl.MOSAVEDATA>(www.text);
+		}catch(System.ArgumentException){
+		}
+		if (msd == null) yield break;
 		string data01 = WWW.UnEscapeURL(msd.data01);
 		string data02 = WWW.UnEscapeURL (msd.data02);
 		DuckSaveDataToJson.AllDuckData allduck = new DuckSaveDataToJson.AllDuckData();
@@ -88,6 +93,7 @@ public class onlineselectfriendCtrl : MonoBehaviour {
             allducks = JsonUtility.FromJson<PlayerData.allduckstatus>(data01);
 		}catch(System.ArgumentException ae){
 			Debug.Log(ae.ToString());	
+			allduck = null;
 		}
 
 
@@ -98,6 +104,7 @@ public class onlineselectfriendCtrl : MonoBehaviour {
 			foreach (GameObject item in ducklist) {
 				Destroy(item);
 			}
+			ducklist.Clear();
 		}
 
 

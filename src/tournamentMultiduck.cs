@@ -8,9 +8,9 @@ using UnityEngine.UI;
 public class tournamentMultiduck: MonoBehaviour {
 	// Use this for initialization
 	void Start () {
-		// -1 means no tournament list has started yet.
+		// -1 means no tournament list has started yet: the race takes the first map's entry.
 		if (tournamentlist.currentindex == -1) {
-			tournamentlist.currentindex = 0;
+			tournamentlist.currentindex = 1;
 		}
 
 		Vector3 pos = GameObject.Find ("player").transform.position;

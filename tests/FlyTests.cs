@@ -42,6 +42,10 @@ public class FlyTests
         Assert.Equal(0, Fly3Scene.Lane());
         Host.Frames(30);
         Assert.Equal(6f, game.gameSpeed);
+        // the physics step sees the duck where the frame draws it
+        float drawnX = player.transform.position.x;
+        Host.Call(game, "FixedUpdate");
+        Assert.Equal(drawnX, player.transform.position.x, 3);
         GameObject coin = Named("coindummy(Clone)");
         Assert.True(coin.transform.position.x > player.transform.position.x + 45);
         Host.Trigger(player, coin); Host.Frame();

@@ -108,6 +108,9 @@ public class GroundTests
         Assert.True(coins >= 2);
         Assert.NotNull(GameObject.Find("AutoFade"));
         Host.Frame();
+        // the closed piece touched again during the fade adds no more experience
+        Host.Collide(player, GroundRun.Under(player).top);
+        Host.Trigger(player, GroundRun.Under(player).top);
         Assert.Equal("run5", Application.loadedLevelName);
         Host.Frames(130);
         Assert.EndsWith("minigame_endscene", Application.loadedLevelName);

@@ -73,7 +73,8 @@ public class OnlineTests
             .duckData.Where(d => d.id != "").Select(d => d.name));
         Assert.Equal(2, Host.log.Count(l => l.StartsWith("upload rate:")));
 
-        // the friend list kept, saved as XML and read back
+        // the friend list kept, saved as XML and read back; nothing saved reads as no friends
+        Assert.Empty(FBUserContainer.Load().FBUsers);
         Assert.Equal(new[] { "Anna", "Ben", "Cleo" }, screen.friendList.FBUsers.Select(u => u.name));
         screen.friendList.FBUsers[2].name = "Cleo <& \"Co\">";
         screen.friendList.Save();
@@ -163,6 +164,10 @@ public class OnlineTests
     {
         onlineselectfriendCtrl ctrl = FriendScreen();
         Host.Frame();
+        Host.UnmapHost("api.duckgame.example");   // offline: the download fails
+        Click(ctrl, "1001");
+        Assert.Equal(0, GameObject.Find("Panel").transform.localPosition.y);
+        Host.MapHost("api.duckgame.example", "127.0.0.1:" + GameWebServer.Port);
         Click(ctrl, "1003");
         Assert.Equal("Cleo 's Duck", TextOf("sHeading"));
         Assert.Equal(0, GameObject.Find("Panel").transform.localPosition.y);

@@ -26,6 +26,10 @@ namespace EvteVan.Facebook
 
         public static FBUserContainer Load()
         {
+            if (PlayerPrefs.GetString("FBUsers") == "")
+            {
+                return new FBUserContainer { FBUsers = new FBUser[0] };
+            }
             XmlSerializer serializer = new XmlSerializer(typeof(FBUserContainer));
 
             StringReader stringReader = new StringReader(PlayerPrefs.GetString("FBUsers"));
