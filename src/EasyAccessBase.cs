@@ -45,7 +45,7 @@ public class EasyAccessBase {
 	
 	public static void G0_setPosition (GameObject target,float x,float y)
 	{
-		Vector2 pos = target.transform.position;
+		Vector3 pos = target.transform.position;
 		pos.x = x;
 		pos.y = y;
 		target.transform.position = pos;

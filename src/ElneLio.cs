@@ -295,6 +295,7 @@ public class ElneLio : MonoBehaviour
             // FB_friend.count is rewritten each step, so it always equals the number saved.
             // Readers should stop at that count.
             int j = 0;
+            PlayerPrefs.SetInt("FB_friend.count", j);
             foreach(string key in _fbfriendlist.Keys)
             {
                 this.fbfriendlist.Add(_fbfriendlist[key]);

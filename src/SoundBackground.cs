@@ -57,7 +57,7 @@ public class SoundBackground : MonoBehaviour {
         {
             if (supSound)
             {
-                if ((!gameObject.GetComponent<AudioSource>().isPlaying) && (me.GetComponent<AudioSource>().volume == volume))
+                if ((!gameObject.GetComponent<AudioSource>().isPlaying) && me != null && (me.GetComponent<AudioSource>().volume == volume))
                 {
                     me.GetComponent<AudioSource>().volume = 1;
                 }
@@ -69,7 +69,7 @@ public class SoundBackground : MonoBehaviour {
             }
             else if (PlayerPrefs.GetString("setting_sound_music") == "false")
             {
-                me.GetComponent<AudioSource>().mute = true;
+                if (me != null) me.GetComponent<AudioSource>().mute = true;
                 if (supSound)
                 {
                     this.gameObject.GetComponent<AudioSource>().mute = true;
@@ -77,7 +77,7 @@ public class SoundBackground : MonoBehaviour {
             }
             else
             {
-                me.GetComponent<AudioSource>().mute = false;
+                if (me != null) me.GetComponent<AudioSource>().mute = false;
                 if (supSound)
                 {
                     this.gameObject.GetComponent<AudioSource>().mute = false;

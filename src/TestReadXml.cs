@@ -31,6 +31,7 @@ public class TestReadXml : MonoBehaviour
             }
 
         }
+        reader.Close();
 
 
 

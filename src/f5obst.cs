@@ -18,7 +18,7 @@ public float maxSpeed = 4f;
 	
 	// Update is called once per frame
 	void Update () {
-        // Removed 10 units past the left edge of the fixed view.
-        if(transform.position.x<-aspectset.horzExtent-10)Destroy(gameObject);
+        // Removed 10 units past the left edge of the fixed view, or below it once shot down.
+        if(transform.position.x<-aspectset.horzExtent-10||transform.position.y<-aspectset.vertExtent-10)Destroy(gameObject);
 	}
 }

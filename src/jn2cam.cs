@@ -127,7 +127,7 @@ public class jn2cam : MonoBehaviour
             v.x = patpos + (sr.bounds.size.x - 0.2f) * i;
             patsx.transform.position = v;
             if (i == xr - 1) {
-                sr.sprite = (Sprite)Instantiate(R);
+                sr.sprite = R;
             }
             patsx.transform.parent = pats.transform;
 
@@ -155,7 +155,7 @@ public class jn2cam : MonoBehaviour
             v.x = patpos + (sr.bounds.size.x - 0.2f) * i;
             patsx.transform.position = v;
             if (i == -(xr - 1)) {
-                sr.sprite = (Sprite)Instantiate(L);
+                sr.sprite = L;
             }
             patsx.transform.parent = pats.transform;
 

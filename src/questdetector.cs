@@ -76,7 +76,8 @@ public class questdetector : MonoBehaviour {
 			GameObject.Find ("Debug").GetComponent<Text> ().text += "\n\r Current Time Update"+dateTime.ToString();
 			internetdateTime = dateTime;					
 
-			if (PlayerPrefs.HasKey ("NextGemTime")) 
+			// A device-clock seed (timefake) is replaced in Update and has no missed periods.
+			if (PlayerPrefs.HasKey ("NextGemTime") && !timefake) 
 			{
 				string nextgettime = PlayerPrefs.GetString ("NextGemTime");
 				// Parses the string written with DateTime.ToString() when NextGemTime was saved.
@@ -140,6 +141,7 @@ public class questdetector : MonoBehaviour {
 			double milliseconds = Convert.ToInt64 (utcDateTime) / 1000.0;
 			dateTime = new System.DateTime (1970, 1, 1).AddMilliseconds (milliseconds).ToLocalTime ();
 		}
+		response.Close ();
 		GameObject.Find ("Debug").GetComponent<Text> ().text += "\n\r" + dateTime.ToString ();
 		return dateTime;
 	}
