@@ -17,11 +17,12 @@ public class f4cam : MonoBehaviour {
     public float coinRatePerSec = 100f;
     public float scorePerSec = 1f;
     /// <summary>
-    /// Touching the player ends the run. The player falls and spins while the scene fades.
+    /// Touching the player ends the run. The player falls and spins while the scene fades; gates
+    /// touched during that fade add no more experience.
     /// </summary>
     public class f4hit : MonoBehaviour{
         void OnTriggerEnter2D(Collider2D other){
-            if(other.gameObject.name == "player"){
+            if(other.gameObject.name == "player" && GameObject.Find("AutoFade") == null){
                 AccessData.addExp(AccessData.typeEXP.expFly, MinigameInformationUI.score);
                 AutoFade.LoadLevel("minigame_endscene", 2, 0.5f, new Color(255,255,255));
                 other.gameObject.GetComponent<Rigidbody2D>().gravityScale = 1f;

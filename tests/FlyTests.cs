@@ -128,6 +128,8 @@ public class FlyTests
         Assert.Equal("fly4", Application.loadedLevelName);
         Host.Trigger(player, gates[1].target);
         Assert.Equal(200f, player.GetComponent<Rigidbody2D>().angularVelocity);
+        Host.Frame();
+        Host.Trigger(player, gates[2].target);   // falling through another gate during the fade
         EndsWithFlyExp("fly4", score, 200);
     }
 
