@@ -441,8 +441,6 @@ public class newrun5 : MonoBehaviour {
 	}
 	public class plc:MonoBehaviour
 	{
-		// Set by the first crush, so later contacts during the fade add no more experience.
-		bool crushed;
 		void OnCollisionEnter2D(Collision2D coll)
 		{
 			// Any non-hazard contact counts as landing and becomes the current block.
@@ -456,12 +454,11 @@ public class newrun5 : MonoBehaviour {
 				Collision2D col=coll;
 				Debug.Log(col.gameObject.transform.position.x-gameObject.transform.position.x);
 				// Hazard less than 1.6 ahead ends the run only while the ceiling is crushing or
-				// down. Farther ahead it bounces the player back.
+				// down, once: not again while the fade runs. Farther ahead it bounces the player back.
 				if(col.gameObject.transform.position.x-gameObject.transform.position.x<1.6f)
 				{
-					if(!crushed&&(Camera.main.GetComponent<newrun5>().state==3||Camera.main.GetComponent<newrun5>().state==4))
+					if(GameObject.Find("AutoFade")==null&&(Camera.main.GetComponent<newrun5>().state==3||Camera.main.GetComponent<newrun5>().state==4))
 					{
-                            crushed=true;
                             AccessData.addExp(AccessData.typeEXP.expRun,MinigameInformationUI.score);
                             AutoFade.LoadLevel("minigame_endscene",2,2,Color.white);
 						
@@ -484,9 +481,8 @@ public class newrun5 : MonoBehaviour {
 				
 				if(gameObject.transform.position.x>other.gameObject.transform.position.x-95f)
 				{
-					if(!crushed&&(Camera.main.GetComponent<newrun5>().state==3||Camera.main.GetComponent<newrun5>().state==4))
+					if(GameObject.Find("AutoFade")==null&&(Camera.main.GetComponent<newrun5>().state==3||Camera.main.GetComponent<newrun5>().state==4))
 					{
-                        crushed=true;
                         AccessData.addExp(AccessData.typeEXP.expRun,MinigameInformationUI.score);
                         AutoFade.LoadLevel("minigame_endscene",2,2,Color.white);
 					}
