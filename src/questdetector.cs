@@ -318,7 +318,7 @@ public class questdetector : MonoBehaviour {
 		}
 		connectwait = 10f;
 		StartCoroutine (checkInternetConnection((bool isConnected) => {
-			connection = true;
+			connection = isConnected;
 		}));
 		arrowclick = true;
 		delayiconquest = 1.0f;
