@@ -83,6 +83,7 @@ public class onlineselectfriendCtrl : MonoBehaviour {
 			msd = JsonUtility.FromJson<onlineselectfriendCtrl.MOSAVEDATA>(www.text);
 		}catch(System.ArgumentException){
 		}
+		www.Dispose();
 		if (msd == null) yield break;
 		string data01 = WWW.UnEscapeURL(msd.data01);
 		string data02 = WWW.UnEscapeURL (msd.data02);

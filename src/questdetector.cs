@@ -107,6 +107,9 @@ public class questdetector : MonoBehaviour {
 		yield return www;
 		if (www.error != null) 
 		{
+			// Retries without delay, as CurrentTime does, so a paid reward's old NextGemTime is not
+			// counted again in a later session.
+			StartCoroutine (NextGemTime ());
 			GameObject.Find ("Debug").GetComponent<Text> ().text += "\n\rtime error";
 		}
 		else

@@ -72,6 +72,7 @@ public class OnlineTests
         Assert.Equal(new[] { "Pip", "Wade" }, JsonUtility.FromJson<DuckSaveDataToJson.AllDuckData>(WWW.UnEscapeURL(saved.data02))
             .duckData.Where(d => d.id != "").Select(d => d.name));
         Assert.Equal(2, Host.log.Count(l => l.StartsWith("upload rate:")));
+        Assert.All(new[] { updatedata.upload("a", "b"), updatedata.uploadrate("1", 5f), updatedata.download() }, u => Assert.StartsWith("https://", u));
 
         // the friend list kept, saved as XML and read back; nothing saved reads as no friends
         Assert.Empty(FBUserContainer.Load().FBUsers);

@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine: WWW. A real HTTP GET, made at once when the WWW is made. A setting of the
+// Stand-in for the Unity engine: WWW. A real HTTP GET, made at once when the WWW is made (an https URL
+// goes in plain HTTP to the mapped address: no TLS on this machine). A setting of the
 // host (Host.MapHost) points a host name at an address of this machine; an unmapped host answers an error
 // at once without touching the network, as a machine without network would.
 using System;
@@ -7,7 +8,7 @@ using System.Net.Http;
 
 namespace UnityEngine
 {
-    public class WWW
+    public class WWW : IDisposable
     {
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
         public string url { get; private set; }
@@ -28,7 +29,7 @@ namespace UnityEngine
             if (address == null) { error = "Cannot resolve destination host"; return; }
             try
             {
-                HttpResponseMessage r = client.GetAsync("http://" + address + uri.PathAndQuery).GetAwaiter().GetResult();
+                using HttpResponseMessage r = client.GetAsync("http://" + address + uri.PathAndQuery).GetAwaiter().GetResult();
                 bytes = r.Content.ReadAsByteArrayAsync().GetAwaiter().GetResult();
                 text = System.Text.Encoding.UTF8.GetString(bytes);
                 if (!r.IsSuccessStatusCode) error = (int)r.StatusCode + " " + r.ReasonPhrase;
@@ -38,6 +39,9 @@ namespace UnityEngine
 
         /// <summary>The downloaded picture, as a blank texture named by the URL.</summary>
         public Texture2D texture { get { return new Texture2D(bytes.Length > 0 ? 1 : 0, bytes.Length > 0 ? 1 : 0) { name = url }; } }
+
+        /// <summary>Releases the downloaded data; the response was read and closed when the WWW was made.</summary>
+        public void Dispose() { text = ""; bytes = new byte[0]; }
 
         /// <summary>Form encoding: a space becomes '+'.</summary>
         public static string EscapeURL(string s) { return WebUtility.UrlEncode(s ?? ""); }

@@ -68,6 +68,7 @@ namespace ZenriTec.LogIn
             if (allduck.ducklists[0].duckindex != -1)
             {
                 url_ratemyduck = updatedata.uploadrate((0 + 1) + string.Empty, allduck.ducklists[0].status[7]);
+                www.Dispose();
                 www = new WWW(url_ratemyduck);
                 yield return www;
                 
@@ -76,6 +77,7 @@ namespace ZenriTec.LogIn
             {
                 url_ratemyduck = updatedata.uploadrate((1 + 1) + string.Empty, allduck.ducklists[1].status[7]);
                 Debug.Log(WWW.UnEscapeURL(www.text));
+                www.Dispose();
                 www = new WWW(url_ratemyduck);
                 yield return www;
             }
@@ -83,6 +85,7 @@ namespace ZenriTec.LogIn
             {
                 Debug.Log(WWW.UnEscapeURL(www.text));
                 url_ratemyduck = updatedata.uploadrate((2 + 1) + string.Empty, allduck.ducklists[2].status[7]);
+                www.Dispose();
                 www = new WWW(url_ratemyduck);
                 yield return www;
             }
@@ -91,6 +94,7 @@ namespace ZenriTec.LogIn
             {
                 Debug.Log(WWW.UnEscapeURL(www.text));
                 url_ratemyduck = updatedata.uploadrate((3 + 1) + string.Empty, allduck.ducklists[3].status[7]);
+                www.Dispose();
                 www = new WWW(url_ratemyduck);
                 yield return www;
             }
@@ -99,6 +103,7 @@ namespace ZenriTec.LogIn
             {
                 Debug.Log(WWW.UnEscapeURL(www.text));
                 url_ratemyduck = updatedata.uploadrate((4 + 1) + string.Empty, allduck.ducklists[4].status[7]);
+                www.Dispose();
                 www = new WWW(url_ratemyduck);
                 yield return www;
             }
@@ -107,12 +112,14 @@ namespace ZenriTec.LogIn
             {
                 Debug.Log(WWW.UnEscapeURL(www.text));
                 url_ratemyduck = updatedata.uploadrate((5 + 1) + string.Empty, allduck.ducklists[5].status[7]);
+                www.Dispose();
                 www = new WWW(url_ratemyduck);
                 yield return www;
             }
 
             Debug.Log(WWW.UnEscapeURL(www.text));
             string url_update = updatedata.download();
+            www.Dispose();
             www = new WWW(url_update);
             yield return www;
 
