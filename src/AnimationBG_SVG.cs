@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class AnimationBG_SVG : AnimationBGBase<GameObject> {
 	protected override void newBackground(int number, int layerGroup, GameObject sp){
-		GameObject new_bg = GameObject.Instantiate(sp) as GameObject;
+		GameObject new_bg = GameObject.Instantiate(sp);
 		new_bg.name = "bg" + layerGroup + "_" + number;
 		Vector3 pos = place(new_bg, number, layerGroup);
 		pos.z = 10 + layerGroup - 1;

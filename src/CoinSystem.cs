@@ -20,7 +20,7 @@ public class CoinSystem : MonoBehaviour {
 	/// collects it too. A CoinReuse copied from the template is removed so the coin counts once.
 	/// </summary>
 	public static GameObject createCoin(GameObject player, GameObject template, float value, bool removeBehind, bool solid = false){
-		GameObject coin = (GameObject)Instantiate(template);
+		GameObject coin = Instantiate(template);
 		CoinReuse reuse = coin.GetComponent<CoinReuse>();
 		if(reuse != null){
 			Destroy(reuse);

@@ -80,7 +80,7 @@ public class ExtraAnimationBG : AnimationBG
 		new_bg.transform.position=new_bgPos;
 		// locky overrides the Y chosen above, so the tile sits at its parent's Y.
 		if(locky){
-			Vector2 localPos = (Vector2)new_bg.transform.localPosition;
+			Vector2 localPos = new_bg.transform.localPosition;
 			localPos.y=0;
 			new_bg.transform.localPosition=localPos;
 		}

@@ -23,7 +23,7 @@ public class ExtraAnimationBG_SVG : AnimationBG_SVG
 
 		Debug.Log("newBG");
 		// The source object must carry a MeshRenderer. The bounds are read from it below.
-		GameObject new_bg=GameObject.Instantiate(sp) as GameObject;
+		GameObject new_bg=GameObject.Instantiate(sp);
 		new_bg.name="bg"+layerGroup+"_"+number;
 		Vector3 layerPos=new Vector3(0,0,0) ;
 		float posYFix=-9999;
@@ -87,7 +87,7 @@ public class ExtraAnimationBG_SVG : AnimationBG_SVG
 		new_bg.transform.position=new_bgPos;
 		if(locky){
 			// Kept as a Vector3 so that zeroing Y leaves the z depth set above intact.
-			Vector3 localPos = (Vector3)new_bg.transform.localPosition;
+			Vector3 localPos = new_bg.transform.localPosition;
 			localPos.y=0;
 			new_bg.transform.localPosition=localPos;
 		}

@@ -55,7 +55,7 @@ public class TournamentDuckImageMove: MonoBehaviour {
                     Destroy(raceDuck[i]);
                 }
                 GameObject selectDuck;
-				selectDuck = (GameObject)Instantiate (duckM);
+				selectDuck = Instantiate (duckM);
 				
 				selectDuck.transform.parent = duckM.transform.parent;
 				selectDuck.transform.localPosition = img.transform.localPosition;

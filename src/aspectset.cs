@@ -13,7 +13,7 @@ public class aspectset : MonoBehaviour {
 	/// </summary>
 	public static void ReStart(){
 		vertExtent = Camera.main.orthographicSize;
-		horzExtent = vertExtent * Screen.width / (float)Screen.height;
+		horzExtent = vertExtent * Screen.width / Screen.height;
 	}
 
 	void Awake () {

@@ -170,10 +170,10 @@ public class climb2cam : MonoBehaviour {
 		if(before==null){
 			before=GameObject.Find("pillar");
 		}
-		c2p c=before.AddComponent<c2p>() as c2p;
+		c2p c=before.AddComponent<c2p>();
 		//add one instant
 		//set pilar
-		GameObject one=GameObject.Instantiate(GameObject.Find("blocksetm")) as GameObject;
+		GameObject one=GameObject.Instantiate(GameObject.Find("blocksetm"));
 
 		one.AddComponent<removeout>();
 		c.targer=one.transform.Find("ground").gameObject;

@@ -76,7 +76,7 @@ public class f4cam : MonoBehaviour {
         if (log != 0)
             t = log;
         GameObject roller = GameObject.Find("roller");
-        GameObject newroller = (GameObject)Instantiate(roller);
+        GameObject newroller = Instantiate(roller);
         f4rot d = newroller.AddComponent<f4rot>();
         Vector3 po = newroller.transform.position;
         po.x = currentob * 8;
@@ -84,7 +84,7 @@ public class f4cam : MonoBehaviour {
         newroller.transform.position = po;
 
         GameObject ob = GameObject.Find("ob" + t);
-        GameObject newob = (GameObject)Instantiate(ob);
+        GameObject newob = Instantiate(ob);
         newob.AddComponent<f4hit>();
         po = newob.transform.position;
         po.x = currentob * 8;

@@ -103,7 +103,7 @@ public class f5cam : MonoBehaviour {
             int t = Random.Range(0,7);
             if(t>5)t=6;
             GameObject ob = GameObject.Find("obst"+t);
-            GameObject newob = (GameObject)Instantiate(ob);
+            GameObject newob = Instantiate(ob);
             // f5hit recognises type 6 by this clone name.
             newob.name = "obstc"+t;
             f5obst obb5 = newob.GetComponent<f5obst>();
@@ -123,7 +123,7 @@ public class f5cam : MonoBehaviour {
         if(shootCountDown<0){
             shootCountDown = shootFrq;
             GameObject ob = GameObject.Find("bullet0");
-            GameObject newob = (GameObject)Instantiate(ob);
+            GameObject newob = Instantiate(ob);
             // f5hit identifies bullets by this name.
             newob.name = "bullet";
             Rigidbody2D rg = newob.GetComponent<Rigidbody2D>();

@@ -34,7 +34,7 @@ public class f5hit : MonoBehaviour {
             }else
             if(HP<=0){
             Destroy(other.gameObject);
-            GameObject inst = (GameObject)Instantiate(eff);
+            GameObject inst = Instantiate(eff);
             inst.transform.position = gameObject.transform.position;
             // A destroyed obstacle is shrunk to nothing and dropped rather than removed, and its
             // effect is spawned at its position.

@@ -158,7 +158,7 @@ public class fly3camera : MonoBehaviour {
     public void createWall() {
         int acc = Random.Range(0, 5);
         for (i = 0; i < 5; i++) {
-            GameObject wall = (GameObject)Instantiate(Camera.main.GetComponent<fly3camera>().block); //벽 생성
+            GameObject wall = Instantiate(Camera.main.GetComponent<fly3camera>().block); //벽 생성
 
             Vector2 scale = wall.transform.localScale;
             Vector2 size = wall.GetComponent<SpriteRenderer>().bounds.size;
@@ -223,7 +223,7 @@ public class fly3camera : MonoBehaviour {
         // The five markers use the same lane layout as the walls. Their names warn0 to warn4 are
         // what the lane lookups below search for.
         for (int i = 0; i < 5; i++) {
-            GameObject warn2 = (GameObject)Instantiate(Camera.main.GetComponent<fly3camera>().warn);
+            GameObject warn2 = Instantiate(Camera.main.GetComponent<fly3camera>().warn);
 
             Vector2 scale = warn2.transform.localScale;
             Vector2 size = warn2.GetComponent<SpriteRenderer>().bounds.size;

@@ -96,7 +96,7 @@ public class newrun5 : MonoBehaviour {
 	public void addOne(int r=-1,bool free=false)
 	{
 		
-		GameObject nice=Instantiate(ice) as GameObject;
+		GameObject nice=Instantiate(ice);
 
 		Vector3 pos=nice.transform.position;
 		int rnd=Random.Range(0,3);
@@ -137,7 +137,7 @@ public class newrun5 : MonoBehaviour {
 		}
 		// Ceiling piece: a flipped copy of ice under top, named "deadtop" because plc tells
 		// hazards apart by that name.
-		GameObject ntop=Instantiate(ice) as GameObject;
+		GameObject ntop=Instantiate(ice);
 		blockpair bp=ntop.AddComponent<blockpair>();
 		bp.ground=nice;
 		bp.br=br;
@@ -187,7 +187,7 @@ public class newrun5 : MonoBehaviour {
 		state=0;
 		player.AddComponent<plc>();
 		blockcount=0;
-		GameObject temp=Instantiate(ice) as GameObject;
+		GameObject temp=Instantiate(ice);
 		// Every x position in both classes derives from this measured width.
 		icesize=temp.GetComponent<MeshRenderer>().bounds.size;
 		Debug.Log("*********************************"+temp.GetComponent<MeshRenderer>().bounds.size);

@@ -279,7 +279,7 @@ public class questdetector : MonoBehaviour {
 		// adsmul is static so the ad reward in Update uses this instance's adsgem.
 		adsmul = adsgem;
 		if (InAppShop.freemode == false) {
-			object[] tmpobjs = FindSceneObjectsOfType (typeof(GameObject)) as object[];
+			object[] tmpobjs = FindSceneObjectsOfType (typeof(GameObject));
 			foreach (object tmp in tmpobjs) {
 				GameObject tmpobj = tmp as GameObject;
 				// In the paid version every object named "Free Ver…" (longer than 10 characters)

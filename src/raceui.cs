@@ -25,7 +25,7 @@ public class raceui: MonoBehaviour {
                     return;
                 }
                 GameObject toaddboost = Resources.Load("tounament prf/vfx_boost") as GameObject;
-                GameObject boost = (GameObject)GameObject.Instantiate(toaddboost);
+                GameObject boost = GameObject.Instantiate(toaddboost);
 
                 boost.name = "boost";
                 boost.transform.localScale = boost.transform.localScale * 0.5f;

@@ -21,13 +21,13 @@ public class tournamentMultiduck: MonoBehaviour {
 		// This sets the colour on the loaded prefab asset, so every racer instantiated from it
 		// here is transparent. The visible duck is the picture object.
 		duckPrefap.GetComponent<SpriteRenderer>().color = new Color(0,0,0,0);
-		GameObject player = GameObject.Instantiate (duckPrefap) as GameObject;
+		GameObject player = GameObject.Instantiate (duckPrefap);
 		GameObject animationPrefab = Resources. Load ("duck_animator/_pref/DuckMaster") as GameObject;
 		player.layer = 31;
 		PlayerClass pc = player.GetComponent<PlayerClass> ();
 		pc.playername = "Okabe rintuaro";
 		pc.duckindex = 0;
-		pc.picture = GameObject.Instantiate (animationPrefab) as GameObject;
+		pc.picture = GameObject.Instantiate (animationPrefab);
 		player.name = "yourduck";
 		pc.playername = "YOU";
 		pc.picture.transform.localScale = new Vector3 (0.5f,0.5f, 0.5f);
@@ -117,7 +117,7 @@ public class tournamentMultiduck: MonoBehaviour {
 			}else if (i==1 && tournamentducksetting.currentmapdata [tournamentlist.currentindex-1].duck.Length < 4 && GameObject.Find("DuckMaster")!=null){
 				pc.picture = GameObject.Find ("DuckMaster");
 			} else {
-				pc.picture = GameObject.Instantiate (animationPrefab) as GameObject;
+				pc.picture = GameObject.Instantiate (animationPrefab);
 			}
 
 			script =  pc.picture.GetComponent<DuckSpriteManagement> ();

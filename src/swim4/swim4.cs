@@ -113,7 +113,7 @@ public class swim4code : MonoBehaviour {
 		{
 			if(startgamepatcounter<swim4Design.startlist.Length)
 			{
-				gmo=gmo=Instantiate(patprf[swim4Design.startlist[startgamepatcounter]]) as GameObject;
+				gmo=Instantiate(patprf[swim4Design.startlist[startgamepatcounter]]);
 				startgamepatcounter++;
 				cr=gmo.AddComponent<checkremove>();
 				cr.reuse=false;
@@ -126,7 +126,7 @@ public class swim4code : MonoBehaviour {
 		}
 		else
 		{
-			gmo=Instantiate(patprf[inx]) as GameObject;
+			gmo=Instantiate(patprf[inx]);
 			cr=gmo.AddComponent<checkremove>();
 		}
 		cr.notinque=true;
@@ -243,7 +243,7 @@ public class swim4code : MonoBehaviour {
 		{
 			// Pool cycles prefabs 1..patmax; with patmax 2 that is 1,2,1,2, parked at y=30.
 			int pnum=a%patmax+1;
-			GameObject gmo=Instantiate(patprf[pnum]) as GameObject;
+			GameObject gmo=Instantiate(patprf[pnum]);
 			gmo.transform.position=new Vector2(0-9.6f*a+1,30);
 			gmo.name="pool"+a;
 			patpool.Add(gmo);
