@@ -170,7 +170,6 @@ public class DuckCreator : MonoBehaviour{
 		if(PlayerPrefs.HasKey("duckGroupData")){
 			dataGroup = splitWorld(PlayerPrefs.GetString("duckGroupData"), "," );
 		}
-		int index = 0;
 		foreach (string d in dataGroup) {
 			duckGroupData.Add(d);
 		}

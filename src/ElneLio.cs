@@ -229,8 +229,7 @@ public class ElneLio : MonoBehaviour
                 // Status becomes 7 before the id is parsed.
                 status = 7;
             var dict = Json.Deserialize(result.RawResult) as Dictionary<string, object>;
-            string s = dict["id"] as string;
-            id = s;
+            id = dict["id"] as string;
             PlayerPrefs.SetString("FB_friend.id", id);
 
 

@@ -90,7 +90,6 @@ public class ExtraAnimationBG : AnimationBG
 	protected override void Update(){
 		if(!pause){
 			Debug.Log("sub");
-			Vector3 currentPos=layerObj1.transform.position;
 			// Z is scaled by the multiplier too. With a multiplier of 1 the layer moves with the
 			// camera, and lower values let it fall behind.
 			layerObj1.transform.position=Camera.main.transform.position*ParallaxMul1;
@@ -110,7 +109,6 @@ public class ExtraAnimationBG : AnimationBG
 			}
 			
 			
-			currentPos=layerObj2.transform.position;
 			layerObj2.transform.position=Camera.main.transform.position*ParallaxMul2;
 			if(locky){
 				Vector3 lpos=layerObj2.transform.position;
@@ -125,7 +123,6 @@ public class ExtraAnimationBG : AnimationBG
 				}
 			}
 			
-			currentPos=layerObj3.transform.position;
 			layerObj3.transform.position=Camera.main.transform.position*ParallaxMul3;
 			if(locky){
 				Vector3 lpos=layerObj3.transform.position;
@@ -140,7 +137,6 @@ public class ExtraAnimationBG : AnimationBG
 				}
 			}
 			
-			currentPos=layerObj4.transform.position;
 			layerObj4.transform.position=Camera.main.transform.position*ParallaxMul4;
 			if(locky){
 				Vector3 lpos=layerObj4.transform.position;

@@ -162,8 +162,7 @@ public class ExtraAnimationBG_SVG : AnimationBG_SVG
 				}
 				layerObj3.transform.position=lposLock;
 			}
-			Vector3 debugpos=layerObj3.transform.position;
-			Debug.Log("*******"+debugpos.y);
+			Debug.Log("*******"+layerObj3.transform.position.y);
 			if(currentFirstObj_layer3!=null){
 				if(checkDistanceDestroy(currentFirstObj_layer3)){
 					BG3_count+=1;
@@ -174,8 +173,6 @@ public class ExtraAnimationBG_SVG : AnimationBG_SVG
 			
 			currentPos=layerObj4.transform.position;
 			layerObj4.transform.position=Camera.main.transform.position*ParallaxMul4;
-			lpos=layerObj4.transform.position;
-			layerObj4.transform.position=lpos;
 			Vector3 lpos4=layerObj4.transform.position;
 			lpos4.x+=shiftx;
 			lpos4.z=currentPos.z;

@@ -12,7 +12,6 @@ public class PolygonAttach : MonoBehaviour {
 		a.AddAutoPoint(new Vector2(0,4));
 		a.AddAutoPoint(new Vector2(4,4));
 		a.AddAutoPoint(new Vector2(4,0));
-		Ferr2D_Path path = GetComponent<Ferr2D_Path>();
 		a.RecreatePath(true);
 		
 	}

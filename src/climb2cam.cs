@@ -291,9 +291,6 @@ public class climb2cam : MonoBehaviour {
 			rigit.gravityScale=1;
 			// The player runs at 3 units per second, but only while walk is set by a landing.
 			rigit.velocity=new Vector2(3,rigit.velocity.y);
-			UnityEngine.Vector3 v=Camera.main.transform.position;
-
-			Camera.main.transform.position=v;
 
 			if(player.GetComponent<c2pla>().walk)
 				DuckSpriteAnimationControl.setPlay(this.playerim,DuckSpriteAnimationControl.ActingList.run);

@@ -59,10 +59,6 @@ public class fly3camera : MonoBehaviour {
         public int j;
         GameObject warn0, warn1, warn2, warn3, warn4;
         void Start() {
-            GameObject warn1 = GameObject.Find("warn1");
-            GameObject warn2 = GameObject.Find("warn2");
-            GameObject warn3 = GameObject.Find("warn3");
-            GameObject warn0 = GameObject.Find("warn0");
         }
 
         void Update() {
@@ -125,7 +121,6 @@ public class fly3camera : MonoBehaviour {
         }
 
         void Update() {
-            Vector2 objsize = gameObject.GetComponent<SpriteRenderer>().bounds.size;
             transform.position = new Vector2((Camera.main.transform.position.x + aspectset.horzExtent - 0.8f), transform.position.y);
 
 
@@ -237,7 +232,7 @@ public class fly3camera : MonoBehaviour {
             Vector2 pos = warn2.transform.position;
             pos.y = Camera.main.transform.position.y + aspectset.vertExtent - size.y / 2 - size.y * i;
             warn2.transform.position = pos;
-            warn2.name = "warn" + i; ;
+            warn2.name = "warn" + i;
             fly3warn ff = warn2.AddComponent<fly3warn>();
             ff.j = 0;
         }

@@ -273,8 +273,7 @@ public class jn2cam : MonoBehaviour
             GameObject windindic = GameObject.Find("Jump2_wind");
             // The indicator always uses windsprite[1], so the array needs at least two entries. X
             // scale 0 hides it with no wind, and -1 mirrors it for rightward wind.
-            int vv = 1;
-            windindic.GetComponent<SpriteRenderer>().sprite = windsprite[vv].GetComponent<SpriteRenderer>().sprite;
+            windindic.GetComponent<SpriteRenderer>().sprite = windsprite[1].GetComponent<SpriteRenderer>().sprite;
             windindic.transform.localScale = new Vector3(0,1,1);
             if (windspeed.x > 0) {
                 windindic.transform.localScale = new Vector3(-1,1,1);

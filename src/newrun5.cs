@@ -304,7 +304,7 @@ public class newrun5 : MonoBehaviour {
 			{
 				// At the top every piece is opened, then each is closed again when the roll
 				// exceeds spacerate.
-				GameObject tops=GameObject.Find("top").transform.gameObject;
+				GameObject tops=GameObject.Find("top");
 				int cc=tops.transform.childCount;
 				for(int a=0;a<cc;a++)
 				{
@@ -451,11 +451,10 @@ public class newrun5 : MonoBehaviour {
 			}
 			else
 			{
-				Collision2D col=coll;
-				Debug.Log(col.gameObject.transform.position.x-gameObject.transform.position.x);
+				Debug.Log(coll.gameObject.transform.position.x-gameObject.transform.position.x);
 				// Hazard less than 1.6 ahead ends the run only while the ceiling is crushing or
 				// down, once: not again while the fade runs. Farther ahead it bounces the player back.
-				if(col.gameObject.transform.position.x-gameObject.transform.position.x<1.6f)
+				if(coll.gameObject.transform.position.x-gameObject.transform.position.x<1.6f)
 				{
 					if(GameObject.Find("AutoFade")==null&&(Camera.main.GetComponent<newrun5>().state==3||Camera.main.GetComponent<newrun5>().state==4))
 					{

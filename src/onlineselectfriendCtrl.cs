@@ -52,7 +52,7 @@ public class onlineselectfriendCtrl : MonoBehaviour {
     public void selectfriend()
     {
         Vector3 t = GameObject.Find("Panel").GetComponent<RectTransform>().localPosition;
-        t.y = 0 - 0;
+        t.y = 0;
         GameObject.Find("Panel").GetComponent<RectTransform>().localPosition = t;
     }
 
@@ -171,7 +171,7 @@ public class onlineselectfriendCtrl : MonoBehaviour {
 			if( maxscore_now != -1)
 			{
 				Vector3 t = GameObject.Find("Panel").GetComponent<RectTransform>().localPosition;
-				t.y = 0 - 1100;
+				t.y = -1100;
 				GameObject.Find("Panel").GetComponent<RectTransform>().localPosition = t;
 			}
 
@@ -184,7 +184,7 @@ public class onlineselectfriendCtrl : MonoBehaviour {
 	void Start () {
 		visit = true;
 		Vector3 t = GameObject.Find("Panel").GetComponent<RectTransform>().localPosition;
-		t.y = 0 - 0;
+		t.y = 0;
 		GameObject.Find("Panel").GetComponent<RectTransform>().localPosition = t;
 
         GameObject template = GameObject.Find("FriendButton");

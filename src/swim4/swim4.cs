@@ -284,7 +284,7 @@ public class swim4code : MonoBehaviour {
 			Vector3 npos2=Camera.main.transform.position;
 			npos2.y+=(player.transform.position.y-npos2.y)/8;
 			Camera.main.transform.position=npos2;
-			rg.velocity=Vector2.right*0;
+			rg.velocity=Vector2.zero;
 		}
 	}
 	// Update is called once per frame
@@ -319,7 +319,6 @@ public class swim4code : MonoBehaviour {
 		if(toScreen!=null)
 		{
 			Vector3 vtemp=Camera.main.WorldToScreenPoint(player.transform.position+Vector3.down);
-			vtemp.y=vtemp.y;
 			toScreen.transform.position=vtemp;
 		}
 
