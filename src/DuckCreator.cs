@@ -56,7 +56,7 @@ public class DuckCreator : MonoBehaviour{
 	/// <summary>
 	/// Returns each comma-separated piece as a string entry.
 	/// </summary>
-	private static ArrayList splitWorld(string t, string sep){
+	private static ArrayList splitWords(string t, string sep){
 		ArrayList textList = new ArrayList();  
 		string[] strvalues= t.Split(',');
 		foreach(string i in strvalues){
@@ -168,7 +168,7 @@ public class DuckCreator : MonoBehaviour{
 		duckGroupData.RemoveRange( 0, duckGroupData.Count);
 		ArrayList dataGroup = new ArrayList(); 
 		if(PlayerPrefs.HasKey("duckGroupData")){
-			dataGroup = splitWorld(PlayerPrefs.GetString("duckGroupData"), "," );
+			dataGroup = splitWords(PlayerPrefs.GetString("duckGroupData"), "," );
 		}
 		foreach (string d in dataGroup) {
 			duckGroupData.Add(d);

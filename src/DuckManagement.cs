@@ -130,9 +130,9 @@ public class DuckManagement : MonoBehaviour {
 				confirmDeletePopup = GameObject.Find  ("UI Duck Select/Replace Comfirmation Panel");
 				// The popup is shown by moving its local y to 0. Cancel hides it by moving its
 				// world y down 2400.
-				Vector3 scaleptC = confirmDeletePopup.transform.localPosition;
-				scaleptC.y = 0;
-				confirmDeletePopup.transform.localPosition = scaleptC;
+				Vector3 popupPos = confirmDeletePopup.transform.localPosition;
+				popupPos.y = 0;
+				confirmDeletePopup.transform.localPosition = popupPos;
 				GameObject Text = GameObject.Find  ("UI Duck Select/Replace Comfirmation Panel/Quit Confirmation/Text");
 				Text.GetComponent<Text>().text = "DO YOU REALLY WANT TO REMOVE " + showDuckName.text + " ?" ;
 			
@@ -144,16 +144,16 @@ public class DuckManagement : MonoBehaviour {
 			}else if(button.name == "B Cancel Replace"){
 		
 				confirmDeletePopup = GameObject.Find  ("UI Duck Select/Replace Comfirmation Panel");
-				Vector3 scalept = confirmDeletePopup.transform.position;
-				scalept.y -= 2400;
-				confirmDeletePopup.transform.position = scalept;
+				Vector3 popupPos = confirmDeletePopup.transform.position;
+				popupPos.y -= 2400;
+				confirmDeletePopup.transform.position = popupPos;
 			}else if(button.name.Substring(0,11) == "BDeleteSlot"){
 		
 				
 				confirmDeletePopup = GameObject.Find  ("UI Duck Select/Replace Comfirmation Panel");
-				Vector3 scaleptB = confirmDeletePopup.transform.localPosition;
-				scaleptB.y = 0;
-				confirmDeletePopup.transform.localPosition = scaleptB;
+				Vector3 popupPos = confirmDeletePopup.transform.localPosition;
+				popupPos.y = 0;
+				confirmDeletePopup.transform.localPosition = popupPos;
 				GameObject TextB = GameObject.Find  ("UI Duck Select/Replace Comfirmation Panel/Quit Confirmation/Text");
 				TextB.GetComponent<Text>().text = "DO YOU REALLY WANT TO REMOVE " + showDuckName.text + " ?" ;
 			}

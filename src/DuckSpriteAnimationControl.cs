@@ -34,7 +34,7 @@ public class DuckSpriteAnimationControl : MonoBehaviour
 	public string currentActingName;
 	float playDelayFirstTime;
 
-	bool firstPLay;
+	bool firstPlay;
 	public void play (string acting)
 	{
 		currentActingName = acting;
@@ -42,7 +42,7 @@ public class DuckSpriteAnimationControl : MonoBehaviour
 
 	}
 	void nowAnimation(int loopNumber,string acName){
-		firstPLay = true;
+		firstPlay = true;
 		currentActingName = acName;
 		iteration = loopNumber;
 	}
@@ -90,7 +90,7 @@ public class DuckSpriteAnimationControl : MonoBehaviour
 	void Start ()
 	{
 		costume = GameObject.Find(gameObject.name + "/DuckAll/body/costume");
-		firstPLay = true;
+		firstPlay = true;
 		// First blink comes after one second.
 		closeEyeTime = 1;
 		objName = gameObject.name;
@@ -121,11 +121,11 @@ public class DuckSpriteAnimationControl : MonoBehaviour
 	// Update is called once per frame
 	void Update ()
 	{
-		if (firstPLay) {
+		if (firstPlay) {
 
 		
 			if (playDelayFirstTime <= 0) {
-				firstPLay = false;
+				firstPlay = false;
 				if (iteration == 0) {
 					play (currentActingName);
 				} else {

@@ -9,9 +9,9 @@ public class EasyAccessG1 : EasyAccessBase {
     }
 
     //return tag from Properties component
-    public static string G1_GetTag(GameObject targer)
+    public static string G1_GetTag(GameObject target)
     {
-        return targer.GetComponent<Properties>().tagObj;
+        return target.GetComponent<Properties>().tagObj;
     }
 
 }

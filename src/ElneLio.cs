@@ -277,17 +277,17 @@ public class ElneLio : MonoBehaviour
             
             for (int i = 0; i < fbfriendlist.friends.data.Length; i++)
             {
-				FB_ID_PICTURE_NAME_EASY ftw = new FB_ID_PICTURE_NAME_EASY ();
-				ftw.id = fbfriendlist.friends.data [i].id;
-				ftw.name = fbfriendlist.friends.data [i].name;
+				FB_ID_PICTURE_NAME_EASY friend = new FB_ID_PICTURE_NAME_EASY ();
+				friend.id = fbfriendlist.friends.data [i].id;
+				friend.name = fbfriendlist.friends.data [i].name;
 				// This reads picture.data.url, so every friend entry needs a picture object.
-				ftw.picture = fbfriendlist.friends.data [i].picture.data.url;
-				Debug.Log (ftw.id  );
-				Debug.Log (ftw.name);
-				Debug.Log (ftw.picture);
+				friend.picture = fbfriendlist.friends.data [i].picture.data.url;
+				Debug.Log (friend.id  );
+				Debug.Log (friend.name);
+				Debug.Log (friend.picture);
 				Debug.Log (_fbfriendlist);
 				// Keyed by id, so a repeated id keeps only its last entry.
-				_fbfriendlist[ftw.id] =ftw;
+				_fbfriendlist[friend.id] =friend;
             }
 
             // Saves entries as FB_friend.id.0, FB_friend.name.0, FB_friend.pic.0 and so on.

@@ -6,14 +6,14 @@ using System.Collections.Generic;
 /// then records racers in the order they reach the line's x. The race ends when the player's duck
 /// (duckindex 0) is across, or every racer is: racers still running are placed after, farthest
 /// first. The player's place (1 to 5, 6 when lower or absent) goes into teamrank, the pictures of
-/// the first five go into ducllist and survive the load, and nextrace shows the result.
+/// the first five go into ducklist and survive the load, and nextrace shows the result.
 /// </summary>
 public class RunChecker : MonoBehaviour {
 	public static float delaystart;
 	/// <summary>
 	/// The duck pictures of places 1 to 5, null where the race had fewer ducks.
 	/// </summary>
-	public static GameObject[] ducllist = new GameObject[5];
+	public static GameObject[] ducklist = new GameObject[5];
 	/// <summary>
 	/// Racers of the current race; each PlayerClass adds itself on Start.
 	/// </summary>
@@ -57,13 +57,13 @@ public class RunChecker : MonoBehaviour {
 			place = 6;
 		}
 		tournamentducksetting.teamrank[tournamentlist.currentindex - 1] = place;
-		ducllist = new GameObject[5];
-		for(int i = 0; i < order.Count && i < ducllist.Length; i++){
+		ducklist = new GameObject[5];
+		for(int i = 0; i < order.Count && i < ducklist.Length; i++){
 			GameObject picture = order[i].picture;
 			if(picture != null){
 				picture.transform.parent = null;
 				DontDestroyOnLoad(picture);
-				ducllist[i] = picture;
+				ducklist[i] = picture;
 			}
 		}
 		tournamentlist.nextrace();

@@ -46,9 +46,9 @@ public class TournamentDuckImageMove: MonoBehaviour {
 			RawImage rimg = GetComponent<RawImage> ();
 			// The slot rect is its local position shifted by rect.x and rect.y, which are the
 			// pivot offsets. The drop point is a 1x1 rect at the dragged image's local position.
-			Rect drag = new Rect (img.rectTransform.localPosition.x + img.rectTransform.rect.x, img.rectTransform.localPosition.y + img.rectTransform.rect.y, img.rectTransform.rect.width, img.rectTransform.rect.height);
-			Rect box = new Rect (rimg.rectTransform.localPosition.x, rimg.rectTransform.localPosition.y, 1, 1);
-			if (drag.Overlaps (box)) {
+			Rect slotRect = new Rect (img.rectTransform.localPosition.x + img.rectTransform.rect.x, img.rectTransform.localPosition.y + img.rectTransform.rect.y, img.rectTransform.rect.width, img.rectTransform.rect.height);
+			Rect dropRect = new Rect (rimg.rectTransform.localPosition.x, rimg.rectTransform.localPosition.y, 1, 1);
+			if (slotRect.Overlaps (dropRect)) {
                 // Dropping on a filled slot replaces the duck that was there.
                 if (raceDuck[i] != null)
                 {
@@ -73,9 +73,9 @@ public class TournamentDuckImageMove: MonoBehaviour {
         // duck.
         if (raceDuck[0] != null && raceDuck[1] != null && raceDuck[2] != null)
         {
-            Vector3 posx = GameObject.Find("B Start").transform.localScale;
-            posx.x = 1;
-            GameObject.Find("B Start").transform.localScale =posx;
+            Vector3 scale = GameObject.Find("B Start").transform.localScale;
+            scale.x = 1;
+            GameObject.Find("B Start").transform.localScale =scale;
         }
         // The image snaps back after every drop, whether or not it hit a slot.
         Vector3 pos = transform.localPosition;
@@ -87,8 +87,8 @@ public class TournamentDuckImageMove: MonoBehaviour {
 	void Update () {
         for(int i = 1; i < 7; i++)
         {
-            GameObject Campusduck = GameObject.Find("Camera Focus Duck " + i);
-            if (Campusduck.transform.childCount == 0)
+            GameObject focusDuck = GameObject.Find("Camera Focus Duck " + i);
+            if (focusDuck.transform.childCount == 0)
             {
                 GameObject.Find("BG_Duck_Available_Shadow"+i).GetComponent<SpriteRenderer>().enabled = false;
             }

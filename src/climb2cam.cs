@@ -72,7 +72,7 @@ public class climb2cam : MonoBehaviour {
 
 	}
 	public class c2p:MonoBehaviour{
-		public GameObject targer;
+		public GameObject target;
 		public GameObject next;
 		public GameObject attach;
 		public float height=5.0f;
@@ -108,8 +108,8 @@ public class climb2cam : MonoBehaviour {
 			}
 			// The pillar has reached the next ground. Its hinge and collider are removed, the next
 			// pillar takes the "pillar" name, and one more block is built ahead.
-			if(other.gameObject==targer){
-				Debug.Log(targer.name);
+			if(other.gameObject==target){
+				Debug.Log(target.name);
 				WheelJoint2D joint=GetComponent<WheelJoint2D>();
 				Destroy(joint);
 				BoxCollider2D box=GetComponent<BoxCollider2D>();
@@ -176,7 +176,7 @@ public class climb2cam : MonoBehaviour {
 		GameObject one=GameObject.Instantiate(GameObject.Find("blocksetm"));
 
 		one.AddComponent<removeout>();
-		c.targer=one.transform.Find("ground").gameObject;
+		c.target=one.transform.Find("ground").gameObject;
 		Transform pillar=one.transform.Find("upillar");
 		GameObject pillarimage=one.transform.Find("pillarimage").gameObject;
 		pillarimage.AddComponent<plic>().pillar=pillar.gameObject;
@@ -205,10 +205,10 @@ public class climb2cam : MonoBehaviour {
 		// Snaps the height down to 6.26 plus a multiple of 0.26. For example, 7.0 gives k = 2,
 		// height 6.78 and adder x = 3.78.
 		float mod=height-6.26f;
-		float sctiveOne=Mathf.FloorToInt(mod/0.26f);
+		float steps=Mathf.FloorToInt(mod/0.26f);
 	    Vector3 v=spearLeg.transform.Find("adder").localPosition;
-		v.x=3.0f+(sctiveOne+1.0f)*0.26f;
-		height=6.26f+sctiveOne*0.26f;
+		v.x=3.0f+(steps+1.0f)*0.26f;
+		height=6.26f+steps*0.26f;
 		spearLeg.transform.Find("adder").localPosition=v;
 
 
@@ -260,9 +260,9 @@ public class climb2cam : MonoBehaviour {
 		}
 		//-----------text operate
 		countdown-=Time.deltaTime;
-		GameObject objectTexttCountdown=GameObject.Find("TimeShow");
+		GameObject objectTextCountdown=GameObject.Find("TimeShow");
 		// Shows mm:ss, so 125.7 seconds reads "02:05".
-		objectTexttCountdown.GetComponent<Text>().text=String.Format("{0:00}:{1:00}",Mathf.FloorToInt(countdown/60),Mathf.FloorToInt(countdown%60.0f));
+		objectTextCountdown.GetComponent<Text>().text=String.Format("{0:00}:{1:00}",Mathf.FloorToInt(countdown/60),Mathf.FloorToInt(countdown%60.0f));
 
 		// Distance past x 18 times scoreAmp, floored at 0. At x 38 with 0.5 the score is 10.
 		score=(player.transform.position.x-18.0f)*scoreAmp;

@@ -69,15 +69,15 @@ public class fly3camera : MonoBehaviour {
             warn0 = GameObject.Find("warn0");
             // warn0's j is the shared index of the next column to reach the player. If warn0 or
             // its component is missing, the wall skips the whole frame, including its own removal.
-            fly3warn qqq = null;
+            fly3warn marker0 = null;
             try{
-            qqq = GameObject.Find("warn0").GetComponent<fly3warn>();
+            marker0 = GameObject.Find("warn0").GetComponent<fly3warn>();
             }catch(System.Exception){
-                qqq = null;
+                marker0 = null;
             }
-            if(qqq==null)return;
+            if(marker0==null)return;
             // Only the column matching that index drives the warning markers.
-            if (j == qqq.j) {
+            if (j == marker0.j) {
                 // Once the column is on screen, every warning is hidden.
                 if (transform.position.x < Camera.main.transform.position.x + aspectset.horzExtent) {
                     EasyAccessBase.G0_setAlpha(warn0, 0f);
@@ -99,7 +99,7 @@ public class fly3camera : MonoBehaviour {
                 // The first block of the column to pass the camera centre advances the index. The
                 // other blocks then no longer match, so the index moves by one per column.
                 if (transform.position.x < Camera.main.transform.position.x) {
-                    qqq.j++;
+                    marker0.j++;
                 }
 
             }

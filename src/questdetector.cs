@@ -86,17 +86,17 @@ public class questdetector : MonoBehaviour {
 				// minutes past NextGemTime beyond the first adds one missed reward. For example,
 				// 50 minutes late gives 50 / 15 - 1 = 2; anything under 15 minutes goes negative
 				// and is clamped to 0 below.
-				int cablc = (int)(internetdateTime - dateNextgettime).TotalMinutes / timesget - 1;
+				int missedPeriods = (int)(internetdateTime - dateNextgettime).TotalMinutes / timesget - 1;
 				Debug.Log ("CurrentTime :"+internetdateTime.ToString());
 				Debug.Log ("LastGetTime :"+dateNextgettime.ToString());
 				Debug.Log ("Delta Minutes :"+(internetdateTime - dateNextgettime).Minutes);
-				Debug.Log ("GemAdd :"+cablc);
-				if (cablc < 0) 
+				Debug.Log ("GemAdd :"+missedPeriods);
+				if (missedPeriods < 0) 
 				{
-					cablc = 0;
-					Debug.Log ("GemAdd Zero :"+cablc);
+					missedPeriods = 0;
+					Debug.Log ("GemAdd Zero :"+missedPeriods);
 				}
-				gemlongtimes = cablc;
+				gemlongtimes = missedPeriods;
 			}
 		}
 	}

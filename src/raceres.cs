@@ -164,14 +164,14 @@ public class raceres: MonoBehaviour {
 
 		// Each racing duck is moved under its own camera, with cameras spaced 100 units apart in y
 		// (slot 2 sits at y -200). Cameras for empty slots are moved far out of view.
-		for (int i =0; i<RunChecker.ducllist.Length; i++) {
-            Debug.Log("dlc : " + RunChecker.ducllist [i]);
-			if (RunChecker.ducllist [i] != null) {
-				RunChecker.ducllist [i].transform.parent = (GameObject.Find ("Camera (" + i + ")")).transform;
-				RunChecker.ducllist [i].transform.localScale = new Vector3 (1, 1, 1);
-				RunChecker.ducllist [i].transform.localPosition = new Vector3 (0, 0, 1);
+		for (int i =0; i<RunChecker.ducklist.Length; i++) {
+            Debug.Log("dlc : " + RunChecker.ducklist [i]);
+			if (RunChecker.ducklist [i] != null) {
+				RunChecker.ducklist [i].transform.parent = (GameObject.Find ("Camera (" + i + ")")).transform;
+				RunChecker.ducklist [i].transform.localScale = new Vector3 (1, 1, 1);
+				RunChecker.ducklist [i].transform.localPosition = new Vector3 (0, 0, 1);
 				(GameObject.Find ("Camera (" + i + ")")).transform.position  = new Vector3 (-100, -100 * i, 0);
-				DuckSpriteAnimationControl.setPlay (RunChecker.ducllist [i], DuckSpriteAnimationControl.ActingList.stand, 0);
+				DuckSpriteAnimationControl.setPlay (RunChecker.ducklist [i], DuckSpriteAnimationControl.ActingList.stand, 0);
 			} else {
 				(GameObject.Find ("Camera (" + i + ")")).transform.position = new Vector3 (-10000, -10000, 0);
 			}

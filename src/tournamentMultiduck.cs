@@ -17,11 +17,11 @@ public class tournamentMultiduck: MonoBehaviour {
 		CameraClass tempCamClass = Camera.main.GetComponent<CameraClass> ();
 		tempCamClass.m_look = Camera.main.gameObject;
 
-		GameObject duckPrefap =Resources. Load ("tounament prf/player") as GameObject;
+		GameObject duckPrefab =Resources. Load ("tounament prf/player") as GameObject;
 		// This sets the colour on the loaded prefab asset, so every racer instantiated from it
 		// here is transparent. The visible duck is the picture object.
-		duckPrefap.GetComponent<SpriteRenderer>().color = new Color(0,0,0,0);
-		GameObject player = GameObject.Instantiate (duckPrefap);
+		duckPrefab.GetComponent<SpriteRenderer>().color = new Color(0,0,0,0);
+		GameObject player = GameObject.Instantiate (duckPrefab);
 		GameObject animationPrefab = Resources. Load ("duck_animator/_pref/DuckMaster") as GameObject;
 		player.layer = 31;
 		PlayerClass pc = player.GetComponent<PlayerClass> ();
@@ -90,7 +90,7 @@ public class tournamentMultiduck: MonoBehaviour {
 		// NPCs start at slot 1, and each one is spawned one unit above the previous one.
 		for (int i = 1; i < tournamentducksetting.currentmapdata [tournamentlist.currentindex-1].duck.Length; i++) {
 			pos.y = pos.y + 1;
-			player = GameObject.Instantiate (duckPrefap);
+			player = GameObject.Instantiate (duckPrefab);
 			player.name = "NPC";
 			player.layer = 31;
 			pc = player.GetComponent<PlayerClass> ();

@@ -9,7 +9,7 @@ public class tournamentbotton: MonoBehaviour {
     /// These are the first words of random team names. "Soaring" is listed twice, so it is drawn
     /// twice as often.
     /// </summary>
-    public static string[] name = new string[]{"Yellow","Mighty","Mega","Giant","Soaring","Crazy","Wild","Ultimate","Tenacious",
+    public static string[] firstwords = new string[]{"Yellow","Mighty","Mega","Giant","Soaring","Crazy","Wild","Ultimate","Tenacious",
                                                 "Blue","Black","Fighting","Amazing","Devastating","Blazing","Soaring","Killer",
                                                 "Donald","Green","Levitating","Bruising","Radioactive","Wicked","Loonie","Hungry","Gold","Courageous","Orange","Brave","Strong"};
 
@@ -33,7 +33,7 @@ public class tournamentbotton: MonoBehaviour {
 			GameObject nameobj = GameObject.Find ("teamname");
 			InputField inputobj = nameobj.GetComponent<InputField> ();
 			remove = Random.Range(0,namelist.Count);
-			inputobj.text = name [Random.Range (0, name.Length)]+" "+namelist[remove];
+			inputobj.text = firstwords [Random.Range (0, firstwords.Length)]+" "+namelist[remove];
 			currentteam = inputobj.text;
 		}catch{
 			

@@ -12,7 +12,7 @@ public class tournamentres : MonoBehaviour {
 		for (int c = 1; c < 5; c++) {
 			Text GameObjectText = GameObject.Find ("Text Team " + c).GetComponent<Text> ();
 			int t = Random.Range (0, tournamentbotton.namelist.Count);
-			GameObjectText.text = tournamentbotton.name [Random.Range (0, tournamentbotton.name.Length)] + " " + tournamentbotton.namelist [t];
+			GameObjectText.text = tournamentbotton.firstwords [Random.Range (0, tournamentbotton.firstwords.Length)] + " " + tournamentbotton.namelist [t];
 			tournamentbotton.namelist.RemoveAt (t);
 		}
 

@@ -30,7 +30,7 @@ public class TournamentTests
         for (int i = 1; i <= 3; i++) Assert.StartsWith("hair" + i + " ", T.Look(GameObject.Find("d" + i)));
         InputField field = GameObject.Find("teamname").GetComponent<InputField>();
         string[] words = field.text.Split(' ');
-        Assert.Contains(words[0], tournamentbotton.name);
+        Assert.Contains(words[0], tournamentbotton.firstwords);
         Assert.Contains(words[1], tournamentbotton.namelist.Cast<string>());
         field.text = "Pond Rockets";
         Object.FindObjectOfType<tournamentbotton>().startrace();

@@ -76,7 +76,7 @@ namespace Example
             }
             Host.TriggerStay(pillar, player);
             Host.Frame();
-            GameObject next = pillar.GetComponent<climb2cam.c2p>().targer;
+            GameObject next = pillar.GetComponent<climb2cam.c2p>().target;
             float reach = next.transform.position.x - pillar.transform.position.x + Width(next) / 2;
             Say("at the pillar: stage " + climb2cam.gamestage + ", timer " + Text("TimeShow") + ", bonus '" + Text("TimeAddShow") +
                 "', next ground's middle " + F(reach) + " away, coins " + CoinSystem.coinInPocket);
