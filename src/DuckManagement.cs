@@ -210,7 +210,6 @@ public class DuckManagement : MonoBehaviour {
 		lastNumberSelect = 99;
 		selectFrame = GameObject.Find("UI Duck Select/Tournament Select Duck Panel/Duck Slot Selected");
 		string tag = "Header ????";
-        Texture2D useTexture;
         GameObject obj;
 		if(sceneEvent.ToString() == "delete_for_buy"){
 			tag = "PLEASE REMOVE YOUR DUCK";
